@@ -234,7 +234,7 @@ public class BuildingPreview : MonoBehaviour
         {
             PlaceRotation = building.StartRotationToRealAngleFMode(ref RotationIndex);
         }
-        else if (JustLoadAnotherMesh && building.buildingPossibleRotations != BuildingObject.BuildingRotationType.RotationCanNotChanged)
+        else if (JustLoadAnotherMesh && building.buildingPossibleRotations != BuildingObject.BuildingStartRotation.rNormal)
         {
             // UGLY CODE
             PlaceRotation += building.StartRotationToRealAngle(ref RotationIndex);

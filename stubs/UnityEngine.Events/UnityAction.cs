@@ -1,0 +1,7 @@
+// Plain stand-in for the Unity engine (not rebuilt here): the listener delegates of UnityEvent.
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+}
