@@ -7,5 +7,7 @@ public class BuildingCoreObject_Settings : MonoBehaviour
 {
     public enum BuildingCoreType
     {
+        None,
+        Lightning,
     }
 }

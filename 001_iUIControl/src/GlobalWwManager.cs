@@ -6,6 +6,11 @@ using UnityEngine;
 /// </summary>
 public class GlobalWwManager : MonoBehaviour
 {
+    /// <summary>
+    /// Set while an island loads: the restored buildings and score post no stages.
+    /// </summary>
+    static bool LoadingMode = false;
+
     public static void sRegisterWwObject(BuildingWw ww)
     {
     }
@@ -16,10 +21,12 @@ public class GlobalWwManager : MonoBehaviour
 
     public static void sPreControlMessage()
     {
+        LoadingMode = true;
     }
 
     public static void sControlMessage()
     {
+        LoadingMode = false;
     }
 
     public static void sSetNewWw(BuildingObject ww)
@@ -42,13 +49,25 @@ public class GlobalWwManager : MonoBehaviour
 
     public static void TryPostCurStage_BuildingBuilded(int counter, BuildingObject building)
     {
+        if (LoadingMode)
+        {
+            return;
+        }
     }
 
     public static void TryPostCurStage_Points(int counter)
     {
+        if (LoadingMode)
+        {
+            return;
+        }
     }
 
     public static void TryPostCurStage_LevelReaching(int counter)
     {
+        if (LoadingMode)
+        {
+            return;
+        }
     }
 }

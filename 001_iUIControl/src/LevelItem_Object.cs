@@ -32,31 +32,42 @@ public class LevelItem_Object : ScriptableObject
 
     public BuildingObject Ww;
 
+    /// <summary>
+    /// Shares of the grid (0..1) that must be built over for the second and third keys.
+    /// </summary>
+    public float Condition1 = 0.3f;
+    public float Condition2 = 0.6f;
+
+    /// <summary>
+    /// The card added to the collection when the level is completed; may be null.
+    /// </summary>
+    public BuildingObject CompletionRevard;
+
     public BuildingObject GetCompletionRevard
     {
         get
         {
-            return null;
+            return CompletionRevard;
         }
     }
 
     public bool CheckCondition1(float filling)
     {
-        return false;
+        return filling >= Condition1;
     }
 
     public bool CheckCondition2(float filling)
     {
-        return false;
+        return filling >= Condition2;
     }
 
     public float GetCondition1()
     {
-        return 0f;
+        return Condition1;
     }
 
     public float GetCondition2()
     {
-        return 0f;
+        return Condition2;
     }
 }

@@ -394,6 +394,7 @@ public class MainGameDataController : MonoBehaviour
 		score.curScore = 0;
 		score.IlandIndex = 0;
 		score.Level = 0;
+		score.NextLevelScore = 0;
 		score.NextLevelScoreMin = 0;
 
 		//Расчет параметров новых уровней

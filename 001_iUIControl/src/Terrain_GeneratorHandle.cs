@@ -10,5 +10,6 @@ public class Terrain_GeneratorHandle : MonoBehaviour
 
     public void SetIndex(int index)
     {
+        BiomeIndex = index;
     }
 }

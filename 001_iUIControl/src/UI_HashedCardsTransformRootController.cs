@@ -7,14 +7,28 @@ public class UI_HashedCardsTransformRootController : MonoBehaviour
 {
     public static UI_HashedCardsTransformRootController instance = null;
 
-    public float HashedCardMovementTime;
+    public float HashedCardMovementTime = 0.5f;
 
     void Awake()
     {
-        instance = this;
+        if (instance == null)
+        {
+            instance = this;
+        }
     }
 
+    /// <summary>
+    /// Removes every stashed card object.
+    /// </summary>
     public static void sDoPermanentDestroy()
     {
+        if (instance == null)
+        {
+            return;
+        }
+        foreach (Transform child in instance.transform)
+        {
+            Destroy(child.gameObject);
+        }
     }
 }

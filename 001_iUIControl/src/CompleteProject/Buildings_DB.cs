@@ -15,6 +15,13 @@ namespace CompleteProject
         /// </summary>
         public BuildingObject GetBuildingByID(int id)
         {
+            for (int i = 0; i < BuildableBuildings.Count; i++)
+            {
+                if (BuildableBuildings[i].BuildingID == id)
+                {
+                    return BuildableBuildings[i];
+                }
+            }
             return null;
         }
     }

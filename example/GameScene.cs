@@ -1,0 +1,457 @@
+// The scene, built in code as the Unity scene would hold it: one object for each role that the
+// game's code references, prefabs as templates kept out of the scene, and the data assets. Missing
+// art is a blank placeholder: meshes are boxes, textures and sounds are empty records.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using CompleteProject;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
+using Biome = GroundColorizator.BiomeDataItem.BiomeData;
+
+namespace Example
+{
+    public static class GameScene
+    {
+        public const int StartSeed = 1001;
+
+        static Transform canvas;
+
+        public static void Build()
+        {
+            Host.BuildScene(BuildAll);
+        }
+
+        static void BuildAll()
+        {
+            canvas = Ui("Canvas", null).transform;
+            canvas.gameObject.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
+
+            Add<GlobalConst>(Obj("GlobalConst"));
+            Add<Statistics>(Obj("Statistics"));
+
+            GroundColorizator colorizator = Colorizator();
+            Buildings_DB db = Add<Buildings_DB>(Obj("Buildings_DB"));
+            db.BuildableBuildings = Buildings();
+            for (int i = 0; i < db.BuildableBuildings.Count; i++)
+            {
+                db.BuildableBuildings[i].BuildingID = i + 1;
+            }
+
+            // World roots.
+            InstantiatedBuildingsRootNode buildings = Add<InstantiatedBuildingsRootNode>(Obj("Buildings"));
+            Add<InstantiatedCoinSpawnersRootNode>(Obj("CoinSpawners"));
+            Add<InstantiatedCoinsRootNode>(Obj("Coins"));
+            Add<InstantiatedUIObjectsRootNode>(Ui("UIObjects", canvas));
+            BuildingBatcherInstance batcher = Add<BuildingBatcherInstance>(Obj("BuildingBatcher"));
+            BuildingCoreObjects_Collector cores = Add<BuildingCoreObjects_Collector>(Obj("BuildingCores"));
+
+            TerrainRoads_Root roads = Obj("Roads").AddComponent<TerrainRoads_Root>();
+            roads.TerrainRoadPrefab = Obj("RoadLine", roads.transform);
+            roads.TerrainRoadPrefab.AddComponent<LineRenderer>();
+
+            BoxGrid grid = Add<BoxGrid>(Obj("Grid"));
+            BoxGreedVisualizer gridVisualizer = Add<BoxGreedVisualizer>(Obj("GridVisualizer"));
+            Humans_OctaTree humans = Add<Humans_OctaTree>(Obj("Humans"));
+            FoliageController foliage = Add<FoliageController>(Obj("Foliage"));
+
+            // Camera rig: the camera looks down at the island from above and behind.
+            GameObject rig = Obj("CameraRig");
+            rig.AddComponent<HexMapCamera>();
+            GameObject cameraObject = Obj("Main Camera", rig.transform);
+            cameraObject.tag = "MainCamera";
+            cameraObject.transform.localPosition = new Vector3(0f, 60f, -45f);
+            cameraObject.transform.localRotation = Quaternion.Euler(53f, 0f, 0f);
+            cameraObject.AddComponent<Camera>();
+
+            // UI.
+            TextMeshProUGUI seedText = Text("IlandSeedText", canvas);
+            UI_GameStatsRoot stats = StatsPanel();
+            UI_BuildingPanelController hand = HandPanel(db);
+            UI_HashedBuildingPanelController stash = Add<UI_HashedBuildingPanelController>(Ui("StashPanel", canvas));
+            Add<UI_HashedCardsTransformRootController>(Ui("StashedCards", canvas));
+            BuildingsCardsController cards = Add<BuildingsCardsController>(Obj("Cards"));
+            cards.buildingsDB = db;
+            cards.buildingPanel = hand;
+            cards.hashedPanel = stash;
+            cards.StartCollection = new List<BuildingObject>(db.BuildableBuildings.GetRange(0, 3));
+            LevelsDB levels = MissionsPanel(db);
+            UI_BuildingInfo buildingInfo = Add<UI_BuildingInfo>(Ui("BuildingInfoPanel", canvas));
+            UI_BuildingErrorInfo errorInfo = ErrorPanel(colorizator);
+            Add<UI_Info_CurrentLevel_Progress>(Ui("CurrentLevelProgressPanel", canvas));
+            GameObject boat = Ui("BoatButton", canvas);
+            subUI_LeftPanel_NextIlandProgress boatButton = boat.AddComponent<subUI_LeftPanel_NextIlandProgress>();
+            UI_LeftPanel_NextIlandProgress boatHint = Add<UI_LeftPanel_NextIlandProgress>(Ui("BoatHintPanel", canvas));
+            ScreenClouds clouds = Ui("ScreenClouds", canvas).AddComponent<ScreenClouds>();
+            clouds.AdditionalBgPanel = Ui("CloudsBackground", clouds.transform).AddComponent<Image>();
+            KeysCollector keys = Add<KeysCollector>(Obj("Keys"));
+
+            Terrain_Generator generator = Generator(colorizator, grid, gridVisualizer, humans, foliage, cards, buildingInfo, errorInfo, clouds, batcher, rig);
+
+            MainGameDataController game = Obj("GameData").AddComponent<MainGameDataController>();
+            game.IlandSeed_Text = seedText;
+            game.audioMixer = new AudioMixer();
+            game.cardsController = cards;
+            game.buildingPanelController = hand;
+            game.HashedBuildingPanelController = stash;
+            game.foliageController = foliage;
+            game.terrainGenerator = generator;
+            game.StartSeedForIland = StartSeed;
+            game.boxGrid = grid;
+            game.buildingsCoreCollector = cores;
+            game.buildingsDB = db;
+            game.instantiatedBuildingsRootNode = buildings;
+            game.roadsRootController = roads;
+            game.humansOctaTree = humans;
+            game.keysCollector = keys;
+            game.levelsDB = levels;
+            game.firstLevelStartedController = Hint<iUI_FirstLevelStarted_Conroller>("FirstLevelStartedHint", hand.gameObject);
+            game.firstLevelCompletedController = Hint<iUI_FirstLevelCompleted_Conroller>("FirstLevelCompletedHint", boat);
+            game.firstHelpController = Hint<iUI_FirstHelp_Controller>("FirstHelpHint", stats.gameObject);
+            game.BoatButtonMessageController = boatButton;
+            game.BoatHint = boatHint;
+        }
+
+        // ---- The data assets ----
+
+        static readonly Color[] BiomeColors =
+        {
+            new Color(0.05f, 0.15f, 0.4f), new Color(0.1f, 0.3f, 0.6f), new Color(0.9f, 0.85f, 0.6f), new Color(0.85f, 0.7f, 0.4f),
+            new Color(0.6f, 0.75f, 0.3f), new Color(0.3f, 0.65f, 0.25f), new Color(0.55f, 0.6f, 0.25f), new Color(0.3f, 0.25f, 0.2f),
+            new Color(0.5f, 0.5f, 0.5f), new Color(0.65f, 0.65f, 0.7f), new Color(0.85f, 0.85f, 0.9f), Color.white,
+        };
+
+        /// <summary>The 12 biomes, lowest first; the sea ends at height 0, the land bands are 2 high.</summary>
+        static GroundColorizator Colorizator()
+        {
+            GroundColorizator colorizator = Obj("GroundColorizator").AddComponent<GroundColorizator>();
+            colorizator.GroundMaterial = new Material(Shader.Find("Ground"));
+            colorizator.HousesMaterials = new[] { new Material(Shader.Find("Houses")) };
+            colorizator.Min = -4f;
+            colorizator.Max = 20f;
+            colorizator.BiomeData = new List<GroundColorizator.BiomeDataItem>();
+            for (int i = 0; i < BiomeColors.Length; i++)
+            {
+                GroundColorizator.BiomeDataItem item = new GroundColorizator.BiomeDataItem(BiomeColors[i]);
+                item.dustColor = BiomeColors[i];
+                item.biomeData = (Biome)i;
+                colorizator.BiomeData.Add(item);
+            }
+            // The editor runs OnValidate when the scene is saved, so the scene holds its results.
+            colorizator.UpdateColorsData();
+            return colorizator;
+        }
+
+        static readonly Biome[] Land = { Biome.sandNearWater, Biome.desert, Biome.greenYellow, Biome.green, Biome.yellowGreen, Biome.blackEarth, Biome.rocks, Biome.rocksWithSmallSnow, Biome.lightSnow, Biome.highSnow };
+        static readonly Biome[] Green = { Biome.greenYellow, Biome.green, Biome.yellowGreen, Biome.blackEarth };
+
+        static List<BuildingObject> Buildings()
+        {
+            BuildingObject house = Building("House", 2, 4f, Land, 1, new[] { new Vector2Int(0, 0), new Vector2Int(1, 0), new Vector2Int(0, 1), new Vector2Int(1, 1) });
+            BuildingObject farm = Building("Farm", 1, 5f, Green, 1, new[] { new Vector2Int(-1, 0), new Vector2Int(0, 0), new Vector2Int(1, 0), new Vector2Int(-1, 1), new Vector2Int(0, 1), new Vector2Int(1, 1) });
+            BuildingObject well = Building("Well", 1, 3f, Land, 1, new[] { new Vector2Int(0, 0) });
+            BuildingObject market = Building("Market", 4, 6f, Land, 2, new[] { new Vector2Int(0, 0), new Vector2Int(1, 0), new Vector2Int(0, 1), new Vector2Int(1, 1) });
+            BuildingObject tower = Building("Tower", 3, 8f, Land, 3, new[] { new Vector2Int(0, 0) });
+            BuildingObject wonder = Building("Wonder", 0, 10f, Land, 1, new[] { new Vector2Int(-1, -1), new Vector2Int(0, -1), new Vector2Int(1, -1), new Vector2Int(-1, 0), new Vector2Int(0, 0), new Vector2Int(1, 0), new Vector2Int(-1, 1), new Vector2Int(0, 1), new Vector2Int(1, 1) });
+
+            farm.reactions.Add(new BuildingObject.BuildingReaction { reactObj = house, reactValue = 3 });
+            house.reactions.Add(new BuildingObject.BuildingReaction { reactObj = farm, reactValue = 3 });
+            market.reactions.Add(new BuildingObject.BuildingReaction { reactObj = house, reactValue = 2 });
+            house.reactions.Add(new BuildingObject.BuildingReaction { reactObj = market, reactValue = 2 });
+            well.reactions.Add(new BuildingObject.BuildingReaction { reactObj = farm, reactValue = -1 });
+            farm.reactions.Add(new BuildingObject.BuildingReaction { reactObj = well, reactValue = -1 });
+            market.MustBeRoadConnected = true;
+            market.MaximumCountInOneGame = 3;
+            tower.AddBonusToCore = BuildingCoreObject_Settings.BuildingCoreType.Lightning;
+            tower.TriggerStat = "STAT_TOWERS";
+            wonder.IsWw = true;
+            wonder.IsCantBeInHand = true;
+            wonder.WwPlaceLocation = new Vector3(0f, 0f, 0f);
+            wonder.TriggerAch = "ACH_WONDER";
+            wonder.BuildingPrefabs[0].AddComponent<BuildingWw>();
+            return new List<BuildingObject> { house, farm, well, market, tower, wonder };
+        }
+
+        static BuildingObject Building(string name, int bonus, float influence, Biome[] biomes, int fromLevel, Vector2Int[] cells)
+        {
+            BuildingObject building = ScriptableObject.CreateInstance<BuildingObject>();
+            building.name = name;
+            building.LName = "Building." + name;
+            building.BaseBonus = bonus;
+            building.InfluenceDist = influence;
+            building.biomeData = biomes;
+            building.AvailableFromLevel = fromLevel;
+            building.BuildingTexture = new RenderTexture(64, 64, 0);
+            foreach (Vector2Int cell in cells)
+            {
+                building.GridData.greedUseData[building.GridData.GetLinearCoord(cell.x, cell.y)] = true;
+            }
+            GameObject prefab = Prefab(name);
+            prefab.AddComponent<BuildingHandlerPoint>();
+            prefab.AddComponent<MeshRenderer>();
+            BoxCollider box = prefab.AddComponent<BoxCollider>();
+            box.size = new Vector3(1.6f, 1.5f, 1.6f);
+            box.center = new Vector3(0f, 0.75f, 0f);
+            building.BuildingPrefabs = new[] { prefab };
+            return building;
+        }
+
+        static LevelsDB MissionsPanel(Buildings_DB db)
+        {
+            GameObject panel = Ui("MissionsPanel", canvas);
+            LevelsDB levels = panel.AddComponent<LevelsDB>();
+            BuildingObject reward = db.BuildableBuildings[3];
+            levels.Levels = new List<subUI_LevelItem_Mirror>
+            {
+                Level(panel.transform, 1, 1001, 5, LevelItem_Object.KeyReceiveQuest.Standart, true, 2, reward, null),
+                Level(panel.transform, 2, 2002, 6, LevelItem_Object.KeyReceiveQuest.SinOnlyPercentage, false, 3, db.BuildableBuildings[4], null),
+                Level(panel.transform, 3, 3003, 6, LevelItem_Object.KeyReceiveQuest.Ww, false, -1, null, db.BuildableBuildings[5]),
+                Level(panel.transform, -32, 0, 6, LevelItem_Object.KeyReceiveQuest.Random, true, -1, null, null),
+            };
+            panel.SetActive(false);
+            return levels;
+        }
+
+        static subUI_LevelItem_Mirror Level(Transform parent, int id, int seed, int subIlands, LevelItem_Object.KeyReceiveQuest mode, bool reached, int next, BuildingObject reward, BuildingObject ww)
+        {
+            LevelItem_Object settings = ScriptableObject.CreateInstance<LevelItem_Object>();
+            settings.name = "Level " + id;
+            settings.Data.Id = id;
+            settings.Data.Reached = reached;
+            settings.TerrainRandomSeed = seed;
+            settings.SubIlandsLimit = subIlands;
+            settings.keyReceivingMode = mode;
+            settings.CompletionRevard = reward;
+            settings.Ww = ww;
+            GameObject item = Ui(id == -32 ? "RandomIsland" : "Level " + id, parent);
+            subUI_LevelItem_Mirror mirror = item.AddComponent<subUI_LevelItem_Mirror>();
+            mirror.BaseSettings = settings;
+            mirror.NextIlandId = next;
+            mirror.SelectionOverlay = Ui("Selected", item.transform);
+            return mirror;
+        }
+
+        // ---- UI ----
+
+        static UI_GameStatsRoot StatsPanel()
+        {
+            GameObject panel = Ui("StatsPanel", canvas);
+            UI_GameStatsRoot stats = panel.AddComponent<UI_GameStatsRoot>();
+            stats.IlandLevelText = Text("IlandLevelText", panel.transform);
+            stats.ScoreText = Text("ScoreText", panel.transform);
+            stats.NextIlandLevelScoreText = Text("NextIlandLevelScoreText", panel.transform);
+            stats.ILevelProgress = Ui("LevelProgress", panel.transform).AddComponent<Slider>();
+            stats.ILevelProgress_Preview = Ui("LevelProgressPreview", panel.transform).AddComponent<Slider>();
+            stats.IlandProgress = Ui("IslandProgress", panel.transform).AddComponent<Slider>();
+            stats.WwImage = Ui("WonderImage", panel.transform);
+            stats.NewLevelParticles = Ui("NewLevelParticles", panel.transform);
+            stats.NewSubLevelParticles = Ui("NewSubLevelParticles", panel.transform);
+            return stats;
+        }
+
+        /// <summary>The hand: a card template that the panel clones once per building.</summary>
+        static UI_BuildingPanelController HandPanel(Buildings_DB db)
+        {
+            GameObject panel = Ui("BuildingPanel", canvas);
+            GameObject item = Ui("BuildingItem_Base", panel.transform);
+            item.AddComponent<LayoutElem_AspectRatioFitter>();
+            GameObject card = Ui("Card", item.transform);
+            UI_BuildingButton button = card.AddComponent<UI_BuildingButton>();
+            button.buildingIcon = Ui("Icon", card.transform).AddComponent<RawImage>();
+            button.CounterText = Text("Count", card.transform);
+            button.CounterObject = button.CounterText.gameObject;
+            button.SelectionOverlay = Ui("Selected", card.transform);
+            button.InTransition = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1.1f));
+            button.OutTransition = new AnimationCurve(new Keyframe(0f, 1.1f), new Keyframe(1f, 1f));
+            GameObject space = Ui("LastSpace", panel.transform);
+            space.AddComponent<subUI_Marker_BuildingPanelIgnore>();
+
+            UI_BuildingPanelController hand = panel.AddComponent<UI_BuildingPanelController>();
+            hand.buildingsDb = db;
+            hand.BaseButtonItem = item;
+            hand.LastSpaceObject = space.AddComponent<subUI_ControlLastChild>();
+            return hand;
+        }
+
+        static UI_BuildingErrorInfo ErrorPanel(GroundColorizator colorizator)
+        {
+            GameObject panel = Ui("BuildingErrorPanel", canvas);
+            UI_BuildingErrorInfo info = panel.AddComponent<UI_BuildingErrorInfo>();
+            info.groundColorizator = colorizator;
+            info.RoadConnectedAsterix = Ui("RoadError", panel.transform);
+            info.BiomeAsterix = Ui("BiomeError", panel.transform);
+            info.BiomeImagesHeader = Ui("BiomesHeader", panel.transform);
+            info.BiomeImagesRoot = Ui("Biomes", panel.transform);
+            for (int i = 0; i < BiomeColors.Length; i++)
+            {
+                info.BiomeImages.Add(Ui("Biome " + i, info.BiomeImagesRoot.transform).AddComponent<Image>());
+            }
+            info.BG = panel.AddComponent<UnityEngine.UI.Extensions.UIFlippable>();
+            info.BGCorner = Ui("Corner", panel.transform).AddComponent<UnityEngine.UI.Extensions.UIFlippable>();
+            info.Scaler = canvas.GetComponent<CanvasScaler>();
+            info.SpaceOnTop = Ui("SpaceOnTop", panel.transform);
+            info.SpaceOnBottom = Ui("SpaceOnBottom", panel.transform);
+            return info;
+        }
+
+        static T Hint<T>(string name, GameObject target) where T : MonoBehaviour
+        {
+            GameObject hint = Ui(name, canvas);
+            Text("Text", hint.transform, name);
+            FieldInfo field = typeof(T).GetField("targetToControl");
+            T controller = hint.AddComponent<T>();
+            field.SetValue(controller, target);
+            return controller;
+        }
+
+        // ---- The island generator and what it plants ----
+
+        static Terrain_Generator Generator(GroundColorizator colorizator, BoxGrid grid, BoxGreedVisualizer gridVisualizer, Humans_OctaTree humans, FoliageController foliage,
+            BuildingsCardsController cards, UI_BuildingInfo buildingInfo, UI_BuildingErrorInfo errorInfo, ScreenClouds clouds, BuildingBatcherInstance batcher, GameObject rig)
+        {
+            Terrain_Generator generator = Obj("TerrainGenerator").AddComponent<Terrain_Generator>();
+            generator.TestHeightManager = colorizator;
+            generator.TestMinMax = new Vector2(12f, 18f);
+            generator.testParent = Obj("Terrain").transform;
+            generator.NormalBaseBlocks = new[] { Plateau() };
+            generator.materialSkinsSystem = Add<MaterialSkinsSystem>(Obj("MaterialSkins"));
+            generator.SnowParent = Obj("Snow").transform;
+            generator.RainParent = Obj("Rain").transform;
+            generator.SandParent = Obj("Sand").transform;
+            generator.TerrainBiomeSoundParent = Obj("BiomeSounds").transform;
+            generator.TerrainBiomeSoundPrefab = SoundPrefab("BiomeSound");
+            generator.TerrainSoundPrefab = SoundPrefab("WorldSound");
+            generator.TerrainRoadsParent = Obj("TerrainRoads").transform;
+            generator.WaterPlane = Obj("Water");
+            generator.WaterPlanePref = Prefab("WaterTile");
+            generator.WaterPlanePref.AddComponent<MeshRenderer>();
+            generator.FakeWaterPlane = Obj("FakeWater");
+            generator.FakeWaterPlane.AddComponent<MeshRenderer>();
+            generator.CloudsFx = Obj("CloudsFx");
+            generator.ZeroLevelBox = Obj("ZeroLevelBox");
+            generator.ZeroLevelBox.layer = LayerMask.NameToLayer("T_ZeroLevelOcean");
+            generator.ZeroLevelBox.AddComponent<BoxCollider>();
+            generator.boxGrid = grid;
+            generator.GridVisualizer = gridVisualizer;
+            generator.humansOctaTree = humans;
+            generator.CameraController = rig;
+            generator.foliageController = foliage;
+            generator.buildingsCardsController = cards;
+            generator.buildingInfoController = buildingInfo;
+            generator.buildingErrorInfoController = errorInfo;
+            generator.screenClouds = clouds;
+            generator.buildingBatcherInstance = batcher;
+            generator.birdsSpawner = Birds();
+
+            generator.TreesPlanters.Add(Planter("Trees", Green, new Vector2(3f, 8f)));
+            generator.TreesPlanters.Add(Planter("Pines", new[] { Biome.rocks, Biome.rocksWithSmallSnow, Biome.lightSnow, Biome.highSnow }, new Vector2(3f, 8f)));
+            generator.RocksPlanters.Add(Planter("Rocks", Land, new Vector2(2f, 6f)));
+            generator.GrassPlanters.Add(Planter("Grass", Land, new Vector2(1f, 6f)));
+            generator.Stones_SmallPlanters.Add(Planter("SmallStones", Land, new Vector2(1f, 4f)));
+            generator.SnowFx.Add(Fx("SnowFx", new[] { Biome.lightSnow, Biome.highSnow }));
+            generator.RainFx.Add(Fx("RainFx", Green));
+            generator.SandFx.Add(Fx("SandFx", new[] { Biome.desert }));
+            generator.BiomeSounds.Add(new Terrain_Generator.TerrainBiome_SoundItem { biomeData = Land, FxClip = new[] { AudioClip.Create("Wind", 441000, 1, 44100, false) } });
+            foreach (Terrain_Generator.TerrainGenerator_PlanterItem planter in AllPlanters(generator))
+            {
+                foliage.Planters.Add(planter.Planter);
+            }
+            return generator;
+        }
+
+        static IEnumerable<Terrain_Generator.TerrainGenerator_PlanterItem> AllPlanters(Terrain_Generator generator)
+        {
+            List<Terrain_Generator.TerrainGenerator_PlanterItem> all = new List<Terrain_Generator.TerrainGenerator_PlanterItem>();
+            all.AddRange(generator.RocksPlanters);
+            all.AddRange(generator.TreesPlanters);
+            all.AddRange(generator.GrassPlanters);
+            all.AddRange(generator.Stones_SmallPlanters);
+            return all;
+        }
+
+        /// <summary>A plateau block: its pivot at the bottom, its height along local Z.</summary>
+        static GameObject Plateau()
+        {
+            GameObject plateau = Prefab("Plateau");
+            plateau.layer = LayerMask.NameToLayer("T_Ground");
+            BoxCollider box = plateau.AddComponent<BoxCollider>();
+            box.center = new Vector3(0f, 0f, 0.5f);
+            box.size = Vector3.one;
+            plateau.AddComponent<MeshRenderer>();
+            return plateau;
+        }
+
+        static Terrain_Generator.TerrainGenerator_PlanterItem Planter(string name, Biome[] biomes, Vector2 radius)
+        {
+            Terrain_planting planter = Obj(name).AddComponent<Terrain_planting>();
+            GameObject plant = Prefab(name + "Item");
+            plant.AddComponent<MeshRenderer>();
+            planter.Prefabs = new[] { plant };
+            return new Terrain_Generator.TerrainGenerator_PlanterItem { biomeData = biomes, Planter = planter, MinMaxRayRadius = radius };
+        }
+
+        static Terrain_Generator.TerrainGenerator_PlanterFxItem Fx(string name, Biome[] biomes)
+        {
+            return new Terrain_Generator.TerrainGenerator_PlanterFxItem { biomeData = biomes, Fx = new[] { Prefab(name) }, FxClip = AudioClip.Create(name + "Sound", 441000, 1, 44100, false) };
+        }
+
+        static GameObject SoundPrefab(string name)
+        {
+            GameObject sound = Prefab(name);
+            sound.SetActive(false);
+            sound.AddComponent<AudioSource>().maxDistance = 50f;
+            sound.AddComponent<World_SoundZone_SoudSourceController>();
+            return sound;
+        }
+
+        static BirdsSpawner Birds()
+        {
+            BirdsSpawner spawner = Obj("Birds").AddComponent<BirdsSpawner>();
+            spawner.SpawnIntervalMinMax = new Vector2(4f, 8f);
+            spawner.EaseIn = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+            spawner.EaseOut = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+            spawner.EaseTime = 1f;
+            GameObject bird = Prefab("Bird");
+            GameObject body = Obj("Body", bird.transform);
+            body.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Bird"));
+            bird.AddComponent<global::Birds>();
+            typeof(BirdsSpawner).GetField("BirdPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(spawner, new[] { bird });
+            return spawner;
+        }
+
+        // ---- Helpers ----
+
+        static GameObject Obj(string name, Transform parent = null)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        static GameObject Ui(string name, Transform parent)
+        {
+            GameObject go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        static GameObject Prefab(string name)
+        {
+            return Host.MakePrefab(new GameObject(name));
+        }
+
+        static T Add<T>(GameObject go) where T : Component
+        {
+            return go.AddComponent<T>();
+        }
+
+        static TextMeshProUGUI Text(string name, Transform parent, string text = "")
+        {
+            TextMeshProUGUI t = Ui(name, parent).AddComponent<TextMeshProUGUI>();
+            t.text = text;
+            return t;
+        }
+    }
+}
