@@ -30,7 +30,9 @@ namespace Example
             canvas.gameObject.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
 
             Add<GlobalConst>(Obj("GlobalConst"));
-            Add<Statistics>(Obj("Statistics"));
+            Statistics statistics = Add<Statistics>(Obj("Statistics"));
+            Add<ScreenshakeManager>(Obj("Screenshake"));
+            Poolers();
 
             GroundColorizator colorizator = Colorizator();
             Buildings_DB db = Add<Buildings_DB>(Obj("Buildings_DB"));
@@ -49,7 +51,7 @@ namespace Example
             BuildingCoreObjects_Collector cores = Add<BuildingCoreObjects_Collector>(Obj("BuildingCores"));
 
             TerrainRoads_Root roads = Obj("Roads").AddComponent<TerrainRoads_Root>();
-            roads.TerrainRoadPrefab = Obj("RoadLine", roads.transform);
+            roads.TerrainRoadPrefab = Obj("RoadLine");
             roads.TerrainRoadPrefab.AddComponent<LineRenderer>();
 
             BoxGrid grid = Add<BoxGrid>(Obj("Grid"));
@@ -62,8 +64,8 @@ namespace Example
             rig.AddComponent<HexMapCamera>();
             GameObject cameraObject = Obj("Main Camera", rig.transform);
             cameraObject.tag = "MainCamera";
-            cameraObject.transform.localPosition = new Vector3(0f, 60f, -45f);
-            cameraObject.transform.localRotation = Quaternion.Euler(53f, 0f, 0f);
+            cameraObject.transform.localPosition = new Vector3(0f, 70f, -25f);
+            cameraObject.transform.localRotation = Quaternion.Euler(70f, 0f, 0f);
             cameraObject.AddComponent<Camera>();
 
             // UI.
@@ -78,7 +80,7 @@ namespace Example
             cards.hashedPanel = stash;
             cards.StartCollection = new List<BuildingObject>(db.BuildableBuildings.GetRange(0, 3));
             LevelsDB levels = MissionsPanel(db);
-            UI_BuildingInfo buildingInfo = Add<UI_BuildingInfo>(Ui("BuildingInfoPanel", canvas));
+            UI_BuildingInfo buildingInfo = InfoPanel(colorizator);
             UI_BuildingErrorInfo errorInfo = ErrorPanel(colorizator);
             Add<UI_Info_CurrentLevel_Progress>(Ui("CurrentLevelProgressPanel", canvas));
             GameObject boat = Ui("BoatButton", canvas);
@@ -89,6 +91,9 @@ namespace Example
             KeysCollector keys = Add<KeysCollector>(Obj("Keys"));
 
             Terrain_Generator generator = Generator(colorizator, grid, gridVisualizer, humans, foliage, cards, buildingInfo, errorInfo, clouds, batcher, rig);
+            statistics.terrainGenerator = generator;
+            Preview(colorizator);
+            Add<CentralInput>(Obj("CentralInput")).boxGrid = grid;
 
             MainGameDataController game = Obj("GameData").AddComponent<MainGameDataController>();
             game.IlandSeed_Text = seedText;
@@ -163,6 +168,7 @@ namespace Example
             well.reactions.Add(new BuildingObject.BuildingReaction { reactObj = farm, reactValue = -1 });
             farm.reactions.Add(new BuildingObject.BuildingReaction { reactObj = well, reactValue = -1 });
             market.MustBeRoadConnected = true;
+            Core(market.BuildingPrefabs[0]);
             market.MaximumCountInOneGame = 3;
             tower.AddBonusToCore = BuildingCoreObject_Settings.BuildingCoreType.Lightning;
             tower.TriggerStat = "STAT_TOWERS";
@@ -275,6 +281,22 @@ namespace Example
             return hand;
         }
 
+        static UI_BuildingInfo InfoPanel(GroundColorizator colorizator)
+        {
+            GameObject panel = Ui("BuildingInfoPanel", canvas);
+            UI_BuildingInfo info = panel.AddComponent<UI_BuildingInfo>();
+            info.groundColorizator = colorizator;
+            info.NameText = Text("BuildingName", panel.transform);
+            info.BonusText = Text("BuildingBonus", panel.transform);
+            info.RoadConnectedAsterix = Text("RoadNeeded", panel.transform, "Road").gameObject;
+            GameObject biomes = Ui("Biomes", panel.transform);
+            for (int i = 0; i < BiomeColors.Length; i++)
+            {
+                info.BiomeImages.Add(Ui("Biome " + i, biomes.transform).AddComponent<Image>());
+            }
+            return info;
+        }
+
         static UI_BuildingErrorInfo ErrorPanel(GroundColorizator colorizator)
         {
             GameObject panel = Ui("BuildingErrorPanel", canvas);
@@ -304,6 +326,59 @@ namespace Example
             T controller = hint.AddComponent<T>();
             field.SetValue(controller, target);
             return controller;
+        }
+
+        // ---- Building: the preview, the floating numbers and the coins ----
+
+        static void Poolers()
+        {
+            GameObject text = Host.MakePrefab(new GameObject("FloatingText", typeof(RectTransform)));
+            FloatingTextController controller = text.AddComponent<FloatingTextController>();
+            controller.text = text.AddComponent<TextMeshProUGUI>();
+            controller.InTransition = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+            controller.OutTransition = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+            FloatingTextPooler texts = Obj("FloatingTextPooler").AddComponent<FloatingTextPooler>();
+            texts.PoolingObject = text;
+
+            GameObject coinObject = Host.MakePrefab(new GameObject("Coin", typeof(RectTransform)));
+            coinObject.AddComponent<Image>();
+            Coin coin = coinObject.AddComponent<Coin>();
+            coin._acX = coin._acY = coin._acZ = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+            coin.Scale = coin.AdditionY = coin.AdditionScale = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
+            coin.CoinMovementTime = 1f;
+            CoinsPooler coins = Obj("CoinsPooler").AddComponent<CoinsPooler>();
+            coins.PoolingObject = coinObject;
+        }
+
+        static void Preview(GroundColorizator colorizator)
+        {
+            GameObject previewObject = Obj("BuildingPreview");
+            BuildingPreview preview = previewObject.AddComponent<BuildingPreview>();
+            preview.material = new Material(Shader.Find("Preview"));
+            preview.roadMaterialPreview = new Material(Shader.Find("RoadPreview"));
+            preview.heightManager = colorizator;
+            preview.gameLooseController = Add<GameLooseController>(Obj("GameLoose"));
+            preview.OverlapSphere = Obj("OverlapSphere", previewObject.transform);
+            preview.OverlapCircle = Obj("OverlapCircle", previewObject.transform);
+            GameObject gridView = Obj("PreviewGrid", previewObject.transform);
+            preview.GridRenderer = gridView.AddComponent<MeshFilter>();
+            preview.GridRendererMaterial = gridView.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Grid"));
+            preview.HumansTargetTransform = Obj("HumansTarget", previewObject.transform);
+        }
+
+        /// <summary>A lightning core on the building: marks, and the beam it fires when points come.</summary>
+        static void Core(GameObject prefab)
+        {
+            BuildingCoreObject_Settings core = prefab.AddComponent<BuildingCoreObject_Settings>();
+            core.Highlight = Obj("CoreHighlight", prefab.transform);
+            core.InReach = Obj("CoreInReach", prefab.transform);
+            core.Highlight.SetActive(false);
+            core.InReach.SetActive(false);
+            CityCenter_LightningCore lightning = prefab.AddComponent<CityCenter_LightningCore>();
+            lightning.LR = Obj("Beam", prefab.transform).AddComponent<LineRenderer>();
+            lightning.LR.sharedMaterial = new Material(Shader.Find("Lightning"));
+            lightning.Alpha = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+            lightning.FxSoundsVariants = new[] { AudioClip.Create("Lightning", 44100, 1, 44100, false) };
         }
 
         // ---- The island generator and what it plants ----

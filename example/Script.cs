@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -168,7 +169,7 @@ namespace Example
                 Slider slider = go.GetComponent<Slider>();
                 if (text != null && text.enabled && text.text.Length > 0)
                 {
-                    items.Add(new KeyValuePair<Transform, string>(go.transform, text.text));
+                    items.Add(new KeyValuePair<Transform, string>(go.transform, Regex.Replace(text.text, "<[^>]*>", string.Empty)));
                 }
                 else if (slider != null)
                 {

@@ -1,3 +1,4 @@
+using CompleteProject;
 using UnityEngine;
 
 /// <summary>
@@ -5,11 +6,65 @@ using UnityEngine;
 /// </summary>
 public class CentralInput : MonoBehaviour
 {
+    public static CentralInput instance = null;
+
+    public BoxGrid boxGrid;
+
+    bool InGameInputLocked = false;
+    bool ESCInputLocked = false;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
     public static void LockInGameInput(bool state)
     {
+        if (instance == null) return;
+        instance.InGameInputLocked = state;
     }
 
     public static void LockESCInput(bool state)
     {
+        if (instance == null) return;
+        instance.ESCInputLocked = state;
+    }
+
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            // Escape first cancels the building in hand; with nothing to cancel it is the menu's.
+            if (!InGameInputLocked && !ESCInputLocked && Statistics.sIsBuilding())
+            {
+                Statistics.sStopBuild();
+            }
+            else
+            {
+                ESC_Controller.sEscPressedEvent();
+            }
+            return;
+        }
+
+        if (InGameInputLocked || !Statistics.sIsBuilding())
+        {
+            return;
+        }
+
+        if (Input.GetButtonDown(GlobalConst.LeftMouseButton))
+        {
+            if (BuildingPreview.sCheckCurrentPosition(boxGrid))
+            {
+                BuildingPreview.sBuildAtCurrentPosition(boxGrid);
+            }
+        }
+        else if (Input.GetButtonDown(GlobalConst.RightMouseButton))
+        {
+            Statistics.sStopBuild();
+        }
+        else if (Input.GetButtonDown(GlobalConst.Building_Rotation))
+        {
+            BuildingPreview.sRotateMessage();
+        }
     }
 }

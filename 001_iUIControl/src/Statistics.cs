@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using CompleteProject;
 
@@ -7,8 +8,61 @@ using CompleteProject;
 /// </summary>
 public class Statistics : MonoBehaviour
 {
+    public static Statistics instance = null;
+
+    public Terrain_Generator terrainGenerator;
+
+    [Header("Score texts")]
+    public Color PositiveScoreColor = new Color(0f, 0.62f, 0.09f, 1f);
+    public Color NegativeScoreColor = new Color(0.85f, 0.1f, 0.1f, 1f);
+
+    [Header("Roads")]
+    public float RoadBuildingAnimationTime = 1f;
+    public AnimationCurve RoadsBuildingAnimationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+    public float BuildingAnimationTime = 0.5f;
+    public float RoadPreBuildingTime_Coeff = 1f;
+
+    [Header("Sounds")]
+    public InterfaceAudioItem BuildingBuild_AudioItem;
+    public InterfaceAudioItem NewLevel_AudioItem;
+    public InterfaceAudioItem UiHover_AudioItem;
+    public InterfaceAudioItem CoinPositive_AudioItem;
+    public InterfaceAudioItem CoinNegative_AudioItem;
+
+    static BoxGrid RegisteredGrid;
+    BuildingObject CurBuilding;
+    List<FloatingTextController> ScoreValues = new List<FloatingTextController>();
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    /// <summary>
+    /// While a building is being placed, the preview follows the mouse. The neighbours' numbers
+    /// of the last frame go first, so only those of the current spot stay shown.
+    /// </summary>
+    void Update()
+    {
+        ResetScoreValues();
+        if (CurBuilding != null)
+        {
+            BuildingPreview.sUpdateBuildingSitePosition(RegisteredGrid);
+        }
+    }
+
+    void ResetScoreValues()
+    {
+        for (int i = 0; i < ScoreValues.Count; i++)
+        {
+            ScoreValues[i].Reset();
+        }
+        ScoreValues.Clear();
+    }
+
     public static void RegisterGrid(BoxGrid grid)
     {
+        RegisteredGrid = grid;
     }
 
     #region Previous building memory
@@ -52,81 +106,120 @@ public class Statistics : MonoBehaviour
     #region Roads
     public static float sGetRoadBuildingAnimationTime()
     {
-        return 0f;
+        return instance.RoadBuildingAnimationTime;
     }
 
     public static AnimationCurve sGetRoadsBuildingAnimationCurve()
     {
-        return null;
+        return instance.RoadsBuildingAnimationCurve;
     }
 
     public static float sGetBuildingAnimationTime()
     {
-        return 0f;
+        return instance.BuildingAnimationTime;
     }
 
     public static float sGetRoadPreBuildingTime_Coeff()
     {
-        return 0f;
+        return instance.RoadPreBuildingTime_Coeff;
     }
     #endregion
 
     public static string sLocalizeWwMode(BuildingWw.BuildingWwMode mode)
     {
-        return null;
+        return GlobalConst.TryLocalizeString("Int.WwMode." + mode);
     }
 
     #region Sounds
     public static void sPlayBuildingBuildSound()
     {
+        if (instance == null) return;
+        InterfaceAudioPlayer.sPlayVariation(instance.BuildingBuild_AudioItem);
     }
 
     public static void sPlayNewLevelSound()
     {
+        if (instance == null) return;
+        InterfaceAudioPlayer.sPlayVariation(instance.NewLevel_AudioItem);
     }
 
     public static void sPlayUi_HoverSound()
     {
+        if (instance == null) return;
+        InterfaceAudioPlayer.sPlayVariation(instance.UiHover_AudioItem);
     }
 
+    /// <summary>
+    /// Sounds when the score changes: a landing coin rises in pitch coin by coin, a lost one
+    /// sounds at launch.
+    /// </summary>
     public static void sPlayCoinSound(bool positive, bool noScoreChange)
     {
+        if (instance == null || noScoreChange) return;
+        if (positive)
+        {
+            InterfaceAudioPlayer.sPlayVariationAutoPitch(instance.CoinPositive_AudioItem);
+        }
+        else
+        {
+            InterfaceAudioPlayer.sPlayVariation(instance.CoinNegative_AudioItem);
+        }
     }
 
     public static AudioSource sGenerateWorldSoundItemForBuildingCore(Vector3 basePosition, bool AudioLockHeight, Vector2 ScaleCoeff, bool PlayOnAwake, bool IsLooped)
     {
-        return null;
+        return instance.terrainGenerator.External_GenerateSoundInPosition(basePosition, AudioLockHeight, ScaleCoeff, PlayOnAwake, IsLooped);
     }
     #endregion
 
     #region Building
+    public static bool sIsBuilding()
+    {
+        return instance != null && instance.CurBuilding != null;
+    }
+
     public static void sBeginBuild(BuildingObject building)
     {
+        if (instance == null) return;
+        instance.CurBuilding = building;
+        BuildingPreview.sLoadBuildingbuilding(building, RegisteredGrid);
     }
 
     public static void sStopBuild()
     {
+        if (instance == null) return;
+        instance.CurBuilding = null;
+        instance.ResetScoreValues();
+        BuildingPreview.sHide();
+        BuildingCoreObjects_Collector.sShow(BuildingCoreObject_Settings.BuildingCoreType.None);
+        UI_BuildingPanelController.sRegisterOverlay(null);
     }
 
     public static GameObject sRequestTreeForBuildingByHeight(float YPosition)
     {
-        return null;
+        return instance.terrainGenerator.RequestTreeForBuildingByHeight(YPosition);
     }
     #endregion
 
     #region Score texts
     public static Color PositiveScoreTextColor()
     {
-        return default;
+        return instance.PositiveScoreColor;
     }
 
     public static Color NegativeScoreTextColor()
     {
-        return default;
+        return instance.NegativeScoreColor;
     }
 
+    /// <summary>
+    /// A neighbour's number: shown until the preview moves on or ends.
+    /// </summary>
     public static void sRegisterScoreValue(FloatingTextController floatingText)
     {
+        if (instance == null) return;
+        floatingText.gameObject.SetActive(true);
+        instance.ScoreValues.Add(floatingText);
     }
     #endregion
 }

@@ -1,0 +1,110 @@
+using System.IO;
+using System.Linq;
+using CompleteProject;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Jobs 2 and 3: pick a card, preview the building, rotate it, place it or cancel.</summary>
+    public class BuildingTests
+    {
+        public static string Run(string commands)
+        {
+            StringWriter output = new StringWriter();
+            foreach (string line in commands.Split('\n'))
+            {
+                Script.Execute(line, output);
+            }
+            return output.ToString();
+        }
+
+        static bool PreviewIsGreen()
+        {
+            return BuildingPreview.instance.material.color.Equals(BuildingPreview.instance.Green);
+        }
+
+        static int FreeCells()
+        {
+            return Object.FindObjectOfType<BoxGrid>().data.LinearSize;
+        }
+
+        [Fact]
+        public void TheCardShowsItsInfoAndThePreviewFollowsTheMouse()
+        {
+            NewGameTests.Start();
+            string hover = Run("enter BuildingItem_Base (House)\nstate");
+            Assert.Contains("BuildingName: House", hover);
+            Assert.Contains("BuildingBonus: 2", hover);
+            Assert.DoesNotContain("BuildingInfoPanel", Run("exit BuildingItem_Base (House)\nstate"));
+
+            string preview = Run("click BuildingItem_Base (House)\naim 2 2\nframes 3\nstate");
+            Assert.True(PreviewIsGreen());
+            Assert.Contains("FloatingText(Clone): +2", preview);
+            // The first building of an island has no road to reach.
+            Assert.False(BuildingPreview.instance.RoadPreview.activeSelf);
+
+            BuildingPreview p = BuildingPreview.instance;
+            int rotation = p.RotationIndex;
+            Run("press Rotate_Building");
+            Assert.Equal(rotation + 1, p.RotationIndex);
+            Assert.Equal(BuildingObjectOf("House").GridData.GetRotatedData(rotation + 1).greedUseData, p.currentGridData.greedUseData);
+
+            // Over the sea.
+            Run("aim -22 -20\nframes 3");
+            Assert.False(PreviewIsGreen());
+        }
+
+        static BuildingObject BuildingObjectOf(string name)
+        {
+            return Object.FindObjectOfType<Buildings_DB>().BuildableBuildings.First(b => b.name == name);
+        }
+
+        [Fact]
+        public void PlacingScoresWhatThePreviewShowedWithReactionsAndARoad()
+        {
+            NewGameTests.Start();
+            int free = FreeCells();
+            Run("click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse");
+            GameObject house = Object.FindObjectsOfType<BuildingHandlerPoint>().Single(b => b.transform.parent == InstantiatedBuildingsRootNode.Root()).gameObject;
+            Assert.Equal(LayerMask.NameToLayer("T_Buildings"), house.layer);
+            Assert.Equal(free - 4, FreeCells());
+            string placed = Run("seconds 3\nstate");
+            Assert.Contains("ScoreText: 2", placed);
+            Assert.Contains("BuildingItem_Base (House)/Card/Count: 1", placed);
+
+            // Another building on the same cells is refused.
+            Run("frames 3");
+            Assert.False(PreviewIsGreen());
+
+            // The farm beside the house: base 1, the house's reaction 3, and a fifth of that for the
+            // road to the house.
+            string farm = Run("click BuildingItem_Base (Farm)\naim -1 5\nframes 3\nstate");
+            Assert.True(PreviewIsGreen());
+            Assert.True(BuildingPreview.instance.RoadPreview.activeSelf);
+            Assert.Contains("FloatingText(Clone): 3", farm);
+            Assert.Contains("FloatingText(Clone): +5(+1)", farm);
+            string after = Run("press LeftMouse\nseconds 3\nstate");
+            Assert.Contains("ScoreText: 7", after);
+            Assert.DoesNotContain("(Farm)", after);
+            Assert.Contains(GameObject.Find("Roads").GetComponentsInChildren<LineRenderer>(), road => road.gameObject.activeSelf && road.gameObject != BuildingPreview.instance.RoadPreview);
+        }
+
+        [Fact]
+        public void RightMouseOrEscapeCancelsAndKeepsTheCard()
+        {
+            NewGameTests.Start();
+            foreach (string cancel in new[] { "RightMouse", "Escape" })
+            {
+                Run("click BuildingItem_Base (House)\naim 2 2\nframes 3");
+                Assert.NotNull(BuildingPreview.instance.GetComponentInChildren<BuildingHandlerPoint>());
+                string state = Run("press " + cancel + "\nstate");
+                Assert.Null(BuildingPreview.instance.GetComponentInChildren<BuildingHandlerPoint>());
+                Assert.False(Statistics.sIsBuilding());
+                Assert.Contains("BuildingItem_Base (House)/Card/Count: 2", state);
+                Assert.Contains("ScoreText: 0", state);
+            }
+        }
+    }
+}
