@@ -73,6 +73,9 @@ namespace Example
             UI_GameStatsRoot stats = StatsPanel();
             UI_BuildingPanelController hand = HandPanel(db);
             UI_HashedBuildingPanelController stash = Add<UI_HashedBuildingPanelController>(Ui("StashPanel", canvas));
+            stash.buildingsDB = db;
+            stash.buildingPanel = hand;
+            stash.HashedCardsText = Text("StashedCardsText", stash.transform);
             Add<UI_HashedCardsTransformRootController>(Ui("StashedCards", canvas));
             BuildingsCardsController cards = Add<BuildingsCardsController>(Obj("Cards"));
             cards.buildingsDB = db;
@@ -358,6 +361,13 @@ namespace Example
             preview.roadMaterialPreview = new Material(Shader.Find("RoadPreview"));
             preview.heightManager = colorizator;
             preview.gameLooseController = Add<GameLooseController>(Obj("GameLoose"));
+            GameObject gameOver = Ui("GameOverPanel", canvas);
+            Text("GameOverText", gameOver.transform, "Game over");
+            Button restart = Ui("RestartButton", gameOver.transform).AddComponent<Button>();
+            restart.onClick.AddListener(MainGameDataController.sRestartIland);
+            restart.onClick.AddListener(() => gameOver.SetActive(false));
+            gameOver.SetActive(false);
+            preview.gameLooseController.GameOverPanel = gameOver;
             preview.OverlapSphere = Obj("OverlapSphere", previewObject.transform);
             preview.OverlapCircle = Obj("OverlapCircle", previewObject.transform);
             GameObject gridView = Obj("PreviewGrid", previewObject.transform);

@@ -46,7 +46,18 @@ public class CentralInput : MonoBehaviour
             return;
         }
 
-        if (InGameInputLocked || !Statistics.sIsBuilding())
+        if (InGameInputLocked)
+        {
+            return;
+        }
+
+        if (Input.GetButton(GlobalConst.Control) && Input.GetButtonDown(GlobalConst.Z))
+        {
+            Statistics.sRevertPreviousBuilding();
+            return;
+        }
+
+        if (!Statistics.sIsBuilding())
         {
             return;
         }
@@ -55,6 +66,8 @@ public class CentralInput : MonoBehaviour
         {
             if (BuildingPreview.sCheckCurrentPosition(boxGrid))
             {
+                // A new placement starts a new undo record.
+                Statistics.sPreviousBuilding_Memory_Clear();
                 BuildingPreview.sBuildAtCurrentPosition(boxGrid);
             }
         }

@@ -5,7 +5,16 @@ using UnityEngine;
 /// </summary>
 public class GameLooseController : MonoBehaviour
 {
+    public GameObject GameOverPanel;
+
+    /// <summary>
+    /// Lost when the hand is spent and the last placement does not reach the next level.
+    /// </summary>
     public void CheckLooseState(int lastPlacementScore)
     {
+        if (UI_BuildingPanelController.sIsHandFree() && !MainGameDataController.sIsScoreCanUpgradeLevel(lastPlacementScore))
+        {
+            GameOverPanel.SetActive(true);
+        }
     }
 }

@@ -66,28 +66,53 @@ public class Statistics : MonoBehaviour
     }
 
     #region Previous building memory
+    // The record of the last placement: how to revert each change, in the order they were made.
+    List<System.Action> PreviousBuilding_Memory = new List<System.Action>();
+
+    static void Remember(System.Action revert)
+    {
+        if (instance == null) return;
+        instance.PreviousBuilding_Memory.Add(revert);
+    }
+
     public static void sPreviousBuilding_Memory_Add_RoadCellData(int linearIdx, bool roadCell, Vector2Int cell, bool pathFindCell, bool virtualPathFindCell)
     {
+        Remember(() => RegisteredGrid.RevertDataFromMemory(linearIdx, roadCell, cell, pathFindCell, virtualPathFindCell));
     }
 
     public static void PreviousBuilding_Memory_AddRoadTarget(int index, bool prevValue)
     {
+        Remember(() => RegisteredGrid.RevertDataFromMemory(index, prevValue));
     }
 
     public static void PreviousBuilding_Memory_AddRoadCell_Completed(bool result, int index, Vector2Int from, Vector2Int target, int dirDimension, bool prevValueForward, int reverseDirection, bool prevValueBackward)
     {
+        Remember(() => RegisteredGrid.RevertDataFromMemory(result, index, from, target, dirDimension, prevValueForward, reverseDirection, prevValueBackward));
     }
 
     public static void PreviousBuilding_Memory_Add_RoadLine(GameObject road, int score)
     {
+        Remember(() => TerrainRoads_Root.sRevertRoadFromMemory(road, score));
     }
 
     public static void PreviousBuilding_Memory_AddRoadIndexes(int index)
     {
+        Remember(() => TerrainRoads_Root.Revert_PreviousBuilding_Memory_roadIndexes_FromMemory(index));
     }
 
+    /// <summary>
+    /// The building itself: removed, its cells freed, its score taken back and its card returned.
+    /// </summary>
     public static void sPreviousBuilding_Memory_AddBuildingHandlerPoint_Score(BuildingHandlerPoint point, int score)
     {
+        Remember(() =>
+        {
+            RegisteredGrid.UnLockBuildingAtPos(point.AssignedGridCoords);
+            BoxGreedVisualizer.sUpdateGridSmallPart(RegisteredGrid, point.AssignedGridCoords);
+            Destroy(point.gameObject);
+            MainGameDataController.sAddScore(-score);
+            UI_BuildingPanelController.instance.PutCardIntoHand(point.BuildingRef);
+        });
     }
 
     public static void sPreviousBuilding_Memory_Add_Ww_Building(int counter, BuildingObject building)
@@ -100,6 +125,21 @@ public class Statistics : MonoBehaviour
 
     public static void sPreviousBuilding_Memory_Clear()
     {
+        if (instance == null) return;
+        instance.PreviousBuilding_Memory.Clear();
+    }
+
+    /// <summary>
+    /// Undoes the last placement, last change first. The record is used once.
+    /// </summary>
+    public static void sRevertPreviousBuilding()
+    {
+        if (instance == null) return;
+        for (int i = instance.PreviousBuilding_Memory.Count - 1; i >= 0; i--)
+        {
+            instance.PreviousBuilding_Memory[i]();
+        }
+        instance.PreviousBuilding_Memory.Clear();
     }
     #endregion
 

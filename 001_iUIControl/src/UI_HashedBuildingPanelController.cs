@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CompleteProject;
+using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -18,6 +19,8 @@ public class UI_HashedBuildingPanelController : MonoBehaviour
     }
 
     public Buildings_DB buildingsDB;
+    public UI_BuildingPanelController buildingPanel;
+    public TextMeshProUGUI HashedCardsText;
 
     /// <summary>
     /// The stashed buildings and how many of each, in the same order.
@@ -47,16 +50,16 @@ public class UI_HashedBuildingPanelController : MonoBehaviour
     }
 
     /// <summary>
-    /// Null data leaves the stash empty. Unknown IDs are skipped.
+    /// Null data (a new island) keeps the stash that the new deal made. Unknown IDs are skipped.
     /// </summary>
     public void DeSerializeData(Serialization_HashedBuildingPanel inputData)
     {
-        HashedBuildings.Clear();
-        HashedCounts.Clear();
         if (inputData == null)
         {
             return;
         }
+        HashedBuildings.Clear();
+        HashedCounts.Clear();
         for (int i = 0; i < inputData.buildingIDs.Length; i++)
         {
             BuildingObject building = buildingsDB.GetBuildingByID(inputData.buildingIDs[i]);
@@ -66,9 +69,50 @@ public class UI_HashedBuildingPanelController : MonoBehaviour
                 HashedCounts.Add(inputData.counts[i]);
             }
         }
+        UpdateText();
     }
 
+    public void HashCard(BuildingObject building)
+    {
+        int index = HashedBuildings.IndexOf(building);
+        if (index < 0)
+        {
+            HashedBuildings.Add(building);
+            HashedCounts.Add(1);
+        }
+        else
+        {
+            HashedCounts[index]++;
+        }
+        UpdateText();
+    }
+
+    void UpdateText()
+    {
+        List<string> cards = new List<string>();
+        for (int i = 0; i < HashedBuildings.Count; i++)
+        {
+            cards.Add(HashedBuildings[i].GetNameLang() + " x" + HashedCounts[i]);
+        }
+        HashedCardsText.text = string.Join(", ", cards);
+    }
+
+    /// <summary>
+    /// The stashed cards join the hand; cards new to the hand fade in.
+    /// </summary>
     public void MoveHashedCardsIntoHandNow()
     {
+        for (int i = 0; i < HashedBuildings.Count; i++)
+        {
+            buildingPanel.PreHashBuilding(HashedBuildings[i]);
+            for (int c = 0; c < HashedCounts[i]; c++)
+            {
+                buildingPanel.PutCardIntoHand(HashedBuildings[i]);
+            }
+            buildingPanel.PostHashBuilding(HashedBuildings[i], UI_HashedCardsTransformRootController.instance.HashedCardMovementTime);
+        }
+        HashedBuildings.Clear();
+        HashedCounts.Clear();
+        UpdateText();
     }
 }

@@ -40,6 +40,7 @@ namespace CompleteProject
         public List<BuildingObject> StartCollection = new List<BuildingObject>();
 
         public int CardsInDeal = 5;
+        public int CardsToHash = 2;
 
         GroundColorizator.BiomeDataItem.BiomeData[] IlandBiomes = new GroundColorizator.BiomeDataItem.BiomeData[0];
         Serialization_CardsController_CollecteableCardsData Collection = null;
@@ -80,17 +81,21 @@ namespace CompleteProject
         }
 
         /// <summary>
-        /// Called on level up with true.
+        /// A new hand; with state true, also the cards stashed for the next deal.
         /// </summary>
         public void DealCards(bool state)
         {
-            // Stash (later issue): with state true, part of the deal is held back in
-            // UI_HashedBuildingPanelController for the next deal. Until then the whole deal goes
-            // into the hand.
-            DealIntoHand(CardsInDeal);
+            DealIntoHand(CardsInDeal, false);
+            if (state)
+            {
+                DealIntoHand(CardsToHash, true);
+            }
         }
 
-        void DealIntoHand(int count)
+        /// <summary>
+        /// Into the hand, or held back in the stash for the next deal.
+        /// </summary>
+        void DealIntoHand(int count, bool toHash)
         {
             for (int i = 0; i < count; i++)
             {
@@ -105,7 +110,14 @@ namespace CompleteProject
                 DealtCounts.TryGetValue(card.BuildingID, out dealt);
                 DealtCounts[card.BuildingID] = dealt + 1;
 
-                buildingPanel.PutCardIntoHand(card);
+                if (toHash)
+                {
+                    hashedPanel.HashCard(card);
+                }
+                else
+                {
+                    buildingPanel.PutCardIntoHand(card);
+                }
                 card.DoTriggerReceived();
             }
         }
@@ -176,7 +188,8 @@ namespace CompleteProject
 
             if (inputData == null)
             {
-                DealIntoHand(CardsInDeal);
+                hashedPanel.DeSerializeData(new UI_HashedBuildingPanelController.Serialization_HashedBuildingPanel { buildingIDs = new int[0], counts = new int[0] });
+                DealCards(true);
                 return;
             }
 
