@@ -31,6 +31,7 @@ namespace Example
 
             Add<GlobalConst>(Obj("GlobalConst"));
             Statistics statistics = Add<Statistics>(Obj("Statistics"));
+            InterfaceAudio(statistics);
             Add<ScreenshakeManager>(Obj("Screenshake"));
             Poolers();
 
@@ -329,6 +330,34 @@ namespace Example
             T controller = hint.AddComponent<T>();
             field.SetValue(controller, target);
             return controller;
+        }
+
+        // ---- Sounds: placeholder clips with a name and a length ----
+
+        static InterfaceAudioItem Sound(string name)
+        {
+            InterfaceAudioItem item = ScriptableObject.CreateInstance<InterfaceAudioItem>();
+            item.name = name;
+            item.ClipAudioVariations = new[] { AudioClip.Create(name, 22050, 1, 44100, false) };
+            return item;
+        }
+
+        static void InterfaceAudio(Statistics statistics)
+        {
+            GameObject go = Obj("InterfaceAudio");
+            InterfaceAudioPlayer player = go.AddComponent<InterfaceAudioPlayer>();
+            player.audioSource = go.AddComponent<AudioSource>();
+            player.audioSource3Pitch = go.AddComponent<AudioSource>();
+            player.audioSourceAutoPitch = go.AddComponent<AudioSource>();
+            player.ButtonClick_AudioItem = Sound("ButtonClick");
+            player.ToggleClick_AudioItem = Sound("ToggleClick");
+            player.WindowClose_AudioItem = Sound("WindowClose");
+            player.SpentKeys_AudioItem = Sound("SpentKeys");
+            statistics.BuildingBuild_AudioItem = Sound("BuildingBuild");
+            statistics.NewLevel_AudioItem = Sound("NewLevel");
+            statistics.UiHover_AudioItem = Sound("UiHover");
+            statistics.CoinPositive_AudioItem = Sound("CoinPositive");
+            statistics.CoinNegative_AudioItem = Sound("CoinNegative");
         }
 
         // ---- Building: the preview, the floating numbers and the coins ----

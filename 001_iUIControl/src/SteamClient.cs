@@ -1,3 +1,4 @@
+using Steamworks;
 using UnityEngine;
 
 /// <summary>
@@ -12,9 +13,18 @@ public class SteamClient : MonoBehaviour
 
     public static void scTriggerAchievement(string achievementName)
     {
+        SteamUserStats.SetAchievement(achievementName);
+        SteamUserStats.StoreStats();
     }
 
+    /// <summary>
+    /// Adds one to the stat.
+    /// </summary>
     public static void scTriggerStatINC(string statName)
     {
+        int value;
+        SteamUserStats.GetStat(statName, out value);
+        SteamUserStats.SetStat(statName, value + 1);
+        SteamUserStats.StoreStats();
     }
 }

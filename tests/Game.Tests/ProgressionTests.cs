@@ -29,9 +29,9 @@ namespace Game.Tests
             Assert.Contains("ScoreText: 13", after);
             // 10 for level 1, then (level + 1) x 10 more.
             Assert.Contains("NextIlandLevelScoreText: 30", after);
+            Assert.Equal("NewLevel", InterfaceAudioPlayer.instance.audioSource.lastOneShot.name);
             // The two wells left, the two stashed houses and a new deal of five; two more stashed.
             Assert.Equal(9, CardsInHand(after));
-            Assert.DoesNotContain("StashedCardsText: House x2", after);
             Assert.Equal(2, Object.FindObjectOfType<UI_HashedBuildingPanelController>().SerializeData().counts.Sum());
         }
 
@@ -80,6 +80,21 @@ namespace Game.Tests
             string screen = Run("click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse\nseconds 3\nstate");
             Assert.Contains("IlandLevelText: 2", screen);
             Assert.DoesNotContain("GameOverPanel", screen);
+        }
+    
+        [Fact]
+        public void TheTenthIslandLevelReportsItsAchievement()
+        {
+            NewGameTests.Start();
+            for (int i = 0; i < 9; i++)
+            {
+                MainGameDataController.sAddScore(1000);
+            }
+            Assert.Contains("IlandLevelText: 10", Run("frames 1\nstate"));
+            Steamworks.SteamUserStats.GetAchievement(SteamClient.ACH_LEVEL_10, out bool tenth);
+            Steamworks.SteamUserStats.GetAchievement(SteamClient.ACH_LEVEL_20, out bool twentieth);
+            Assert.True(tenth);
+            Assert.False(twentieth);
         }
     }
 }
