@@ -83,7 +83,8 @@ namespace Example
             cards.buildingPanel = hand;
             cards.hashedPanel = stash;
             cards.StartCollection = new List<BuildingObject>(db.BuildableBuildings.GetRange(0, 3));
-            LevelsDB levels = MissionsPanel(db);
+            GameObject menu = Ui("EscMenuPanel", canvas);
+            LevelsDB levels = MissionsPanel(db, menu.transform);
             UI_BuildingInfo buildingInfo = InfoPanel(colorizator);
             UI_BuildingErrorInfo errorInfo = ErrorPanel(colorizator);
             Add<UI_Info_CurrentLevel_Progress>(Ui("CurrentLevelProgressPanel", canvas));
@@ -121,6 +122,7 @@ namespace Example
             game.firstHelpController = Hint<iUI_FirstHelp_Controller>("FirstHelpHint", stats.gameObject);
             game.BoatButtonMessageController = boatButton;
             game.BoatHint = boatHint;
+            EscMenu(menu, levels.gameObject, game);
         }
 
         // ---- The data assets ----
@@ -208,9 +210,9 @@ namespace Example
             return building;
         }
 
-        static LevelsDB MissionsPanel(Buildings_DB db)
+        static LevelsDB MissionsPanel(Buildings_DB db, Transform menu)
         {
-            GameObject panel = Ui("MissionsPanel", canvas);
+            GameObject panel = Ui("MissionsPanel", menu);
             LevelsDB levels = panel.AddComponent<LevelsDB>();
             BuildingObject reward = db.BuildableBuildings[3];
             levels.Levels = new List<subUI_LevelItem_Mirror>
@@ -283,6 +285,39 @@ namespace Example
             hand.BaseButtonItem = item;
             hand.LastSpaceObject = space.AddComponent<subUI_ControlLastChild>();
             return hand;
+        }
+
+        /// <summary>The ESC menu: its buttons open and close its panels; the quit and help panels sit beside it.</summary>
+        static void EscMenu(GameObject menu, GameObject missions, MainGameDataController game)
+        {
+            ESC_Controller esc = Obj("EscController").AddComponent<ESC_Controller>();
+            esc.mainDataObject = menu;
+            esc.MissionsPanelRoot = missions;
+            esc.OptionsPanel = Ui("OptionsPanel", menu.transform);
+            esc.CollectionPanel = Ui("CollectionPanel", menu.transform);
+            esc.ResetGamePanel = Ui("ResetGamePanel", menu.transform);
+            esc.NewGameButton = MenuButton("MissionsButton", menu.transform, esc.ChangeStateMissionPanel);
+            esc.SettingsButton = MenuButton("OptionsButton", menu.transform, esc.ChangeStateOptionsPanel);
+            esc.CollectionButton = MenuButton("CollectionButton", menu.transform, esc.ChangeStateCollectionPanel);
+            MenuButton("CloseButton", menu.transform, esc.Hide);
+            esc.HelpPanel = Ui("HelpPanel", canvas);
+            Text("HelpText", esc.HelpPanel.transform, "Help");
+            esc.TerminateGamePanel = Ui("QuitPanel", canvas);
+            Text("QuitText", esc.TerminateGamePanel.transform, "Quit the game?");
+            Button confirm = MenuButton("QuitConfirmButton", esc.TerminateGamePanel.transform, game.SaveData).GetComponent<Button>();
+            confirm.onClick.AddListener(esc.Lock_QuitConfirmation);
+            confirm.onClick.AddListener(game.Quit);
+            GameObject cancel = esc.TerminateGamePanel;
+            MenuButton("QuitCancelButton", cancel.transform, () => cancel.SetActive(false));
+            esc.HelpPanel.SetActive(false);
+            esc.TerminateGamePanel.SetActive(false);
+        }
+
+        static Image MenuButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
+        {
+            GameObject go = Ui(name, parent);
+            go.AddComponent<Button>().onClick.AddListener(onClick);
+            return go.AddComponent<Image>();
         }
 
         static UI_BuildingInfo InfoPanel(GroundColorizator colorizator)

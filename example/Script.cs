@@ -43,8 +43,9 @@ namespace Example
                     Host.SetMouse(new Vector3(Number(words[0]), Number(words[1]), 0f));
                     break;
                 case "press":
+                    // Held for one frame, then let go for one.
                     Host.Press(words);
-                    Frames(1);
+                    Frames(2);
                     break;
                 case "click":
                 case "enter":

@@ -46,6 +46,12 @@ public class CentralInput : MonoBehaviour
             return;
         }
 
+        if (Input.GetKeyDown(KeyCode.F1) && ESC_Controller.instance != null)
+        {
+            ESC_Controller.instance.HelpPressedEvent();
+            return;
+        }
+
         if (InGameInputLocked)
         {
             return;
