@@ -105,11 +105,11 @@ public class UI_HashedBuildingPanelController : MonoBehaviour
         for (int i = 0; i < HashedBuildings.Count; i++)
         {
             buildingPanel.PreHashBuilding(HashedBuildings[i]);
+            buildingPanel.PostHashBuilding(HashedBuildings[i], UI_HashedCardsTransformRootController.instance.HashedCardMovementTime);
             for (int c = 0; c < HashedCounts[i]; c++)
             {
                 buildingPanel.PutCardIntoHand(HashedBuildings[i]);
             }
-            buildingPanel.PostHashBuilding(HashedBuildings[i], UI_HashedCardsTransformRootController.instance.HashedCardMovementTime);
         }
         HashedBuildings.Clear();
         HashedCounts.Clear();
