@@ -20,6 +20,9 @@ public class BuildingCoreObjects_Collector : MonoBehaviour
     }
 
     List<BuildingCoreObject_Settings> Cores = new List<BuildingCoreObject_Settings>();
+    // Loaded before the buildings that carry the cores are put back; each core takes its own as it
+    // registers.
+    int[] LoadedPoints = null;
 
     void Awake()
     {
@@ -29,6 +32,11 @@ public class BuildingCoreObjects_Collector : MonoBehaviour
     public static void sRegisterCore(BuildingCoreObject_Settings core)
     {
         if (instance == null) return;
+        int[] loaded = instance.LoadedPoints;
+        if (loaded != null && instance.Cores.Count < loaded.Length)
+        {
+            core.Points = loaded[instance.Cores.Count];
+        }
         instance.Cores.Add(core);
     }
 
@@ -86,10 +94,6 @@ public class BuildingCoreObjects_Collector : MonoBehaviour
 
     public void DeSerializeData(Serialization_BuildingCoreObjects_Collector inputData)
     {
-        if (inputData == null) return;
-        for (int i = 0; i < inputData.Points.Length && i < Cores.Count; i++)
-        {
-            Cores[i].Points = inputData.Points[i];
-        }
+        LoadedPoints = inputData == null ? null : inputData.Points;
     }
 }

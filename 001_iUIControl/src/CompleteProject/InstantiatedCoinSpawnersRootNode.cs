@@ -28,6 +28,11 @@ namespace CompleteProject
 
         public static void sClearAllChilds()
         {
+            if (instance == null) return;
+            foreach (Transform child in instance.transform)
+            {
+                Destroy(child.gameObject);
+            }
         }
     }
 }
