@@ -90,10 +90,15 @@ namespace Example
             Add<UI_Info_CurrentLevel_Progress>(Ui("CurrentLevelProgressPanel", canvas));
             GameObject boat = Ui("BoatButton", canvas);
             subUI_LeftPanel_NextIlandProgress boatButton = boat.AddComponent<subUI_LeftPanel_NextIlandProgress>();
-            UI_LeftPanel_NextIlandProgress boatHint = Add<UI_LeftPanel_NextIlandProgress>(Ui("BoatHintPanel", canvas));
+            UI_LeftPanel_NextIlandProgress boatHint = BoatHint();
             ScreenClouds clouds = Ui("ScreenClouds", canvas).AddComponent<ScreenClouds>();
             clouds.AdditionalBgPanel = Ui("CloudsBackground", clouds.transform).AddComponent<Image>();
             KeysCollector keys = Add<KeysCollector>(Obj("Keys"));
+            keys.BoatButton = boat.transform;
+            keys.KeysCounterText = Text("KeysCounter", canvas);
+            boat.AddComponent<Button>().onClick.AddListener(keys.OnBoatButtonClicked);
+            KeysPooler();
+            MissionComplete();
 
             Terrain_Generator generator = Generator(colorizator, grid, gridVisualizer, humans, foliage, cards, buildingInfo, errorInfo, clouds, batcher, rig);
             statistics.terrainGenerator = generator;
@@ -123,6 +128,9 @@ namespace Example
             game.BoatButtonMessageController = boatButton;
             game.BoatHint = boatHint;
             EscMenu(menu, levels.gameObject, game);
+            MenuButton("RestartIslandButton", levels.transform, MainGameDataController.sRestartIland);
+            MenuButton("RandomIslandButton", levels.transform, game.RandomIland);
+            MenuButton("ResetWorldButton", levels.transform, game.ResetWorld);
         }
 
         // ---- The data assets ----
@@ -222,6 +230,9 @@ namespace Example
                 Level(panel.transform, 3, 3003, 6, LevelItem_Object.KeyReceiveQuest.Ww, false, -1, null, db.BuildableBuildings[5]),
                 Level(panel.transform, -32, 0, 6, LevelItem_Object.KeyReceiveQuest.Random, true, -1, null, null),
             };
+            LevelInfo<UI_LevelLocked_Info>("LevelLockedInfo", panel.transform);
+            LevelInfo<UI_LevelUnLocked_Info>("LevelUnLockedInfo", panel.transform);
+            menu.gameObject.AddComponent<subUI_ESC_InterfaceMessages_Hide>();
             panel.SetActive(false);
             return levels;
         }
@@ -236,13 +247,24 @@ namespace Example
             settings.SubIlandsLimit = subIlands;
             settings.keyReceivingMode = mode;
             settings.CompletionRevard = reward;
+            settings.IsCollectionIgnore = id == -32;
             settings.Ww = ww;
+            // Small shares of the island, so that a hand or two of buildings wins the keys.
+            settings.Condition1 = 0.01f;
+            settings.Condition2 = 0.03f;
             GameObject item = Ui(id == -32 ? "RandomIsland" : "Level " + id, parent);
             subUI_LevelItem_Mirror mirror = item.AddComponent<subUI_LevelItem_Mirror>();
             mirror.BaseSettings = settings;
             mirror.NextIlandId = next;
             mirror.SelectionOverlay = Ui("Selected", item.transform);
             return mirror;
+        }
+
+        static void LevelInfo<T>(string name, Transform parent) where T : MonoBehaviour
+        {
+            GameObject info = Ui(name, parent);
+            TextMeshProUGUI text = Text("LevelText", info.transform);
+            typeof(T).GetField("LevelText").SetValue(info.AddComponent<T>(), text);
         }
 
         // ---- UI ----
@@ -285,6 +307,66 @@ namespace Example
             hand.BaseButtonItem = item;
             hand.LastSpaceObject = space.AddComponent<subUI_ControlLastChild>();
             return hand;
+        }
+
+        /// <summary>The boat's hint: a line for each way to a key, the wonder, the reward card.</summary>
+        static UI_LeftPanel_NextIlandProgress BoatHint()
+        {
+            GameObject panel = Ui("BoatHintPanel", canvas);
+            UI_LeftPanel_NextIlandProgress hint = panel.AddComponent<UI_LeftPanel_NextIlandProgress>();
+            hint.LevelLine = KeyLine("LevelLine", panel.transform, "Int.Progress.TravelOpenOnLevel");
+            hint.Condition1Line = KeyLine("Condition1Line", panel.transform, "Int.Progress.Filling");
+            hint.Condition2Line = KeyLine("Condition2Line", panel.transform, "Int.Progress.Filling");
+            GameObject ww = Ui("WwLine", panel.transform);
+            hint.WwLine = ww.AddComponent<subUI_LeftPanel_NextIlandProgress_WwLine>();
+            hint.WwLine.InfoLine = Text("Info", ww.transform);
+            hint.WwLine.ImageForeground = Ui("Completed", ww.transform);
+            hint.WwLine.WwMissionLine_Universal = new LocalizedText_Interface { LocaleKey = "Int.Ww.Line" };
+            hint.WwLine.WwMissionLine_Completed = new LocalizedText_Interface { LocaleKey = "Int.Ww.Completed" };
+            GameObject reward = Ui("CollectionLine", panel.transform);
+            hint.CollectionLine = reward.AddComponent<subUI_LeftPanel_NextIlandProgress_CollectionLine>();
+            hint.CollectionLine.ImageItem = Ui("Icon", reward.transform).AddComponent<RawImage>();
+            hint.CollectionLine.ImageItem.material = new Material(Shader.Find("Grayscale"));
+            hint.CollectionLine.InfoLine = Text("Info", reward.transform);
+            hint.CollectionLine.IconConfirmed = Ui("Confirmed", reward.transform);
+            hint.CollectionLine.KeyAlreadyReached_Base_Lang = new LocalizedText_Interface { LocaleKey = "Int.Progress.KeyReached" };
+            hint.CollectionLine.CollectedColor = Color.white;
+            hint.CollectionLine.UnCollectedColor = new Color(0.5f, 0.5f, 0.5f);
+            return hint;
+        }
+
+        static subUI_LeftPanel_NextIlandProgress_KeyLine KeyLine(string name, Transform parent, string key)
+        {
+            GameObject go = Ui(name, parent);
+            subUI_LeftPanel_NextIlandProgress_KeyLine line = go.AddComponent<subUI_LeftPanel_NextIlandProgress_KeyLine>();
+            line.InfoLine = Text("Info", go.transform);
+            line.KeyForeground = Ui("Key", go.transform);
+            line.TravelOpenOnIlandLevel_Lang = new LocalizedText_Interface { LocaleKey = key };
+            line.KeyAlreadyReached_Base_Lang = new LocalizedText_Interface { LocaleKey = "Int.Progress.KeyReached" };
+            return line;
+        }
+
+        static void KeysPooler()
+        {
+            GameObject keyObject = Host.MakePrefab(new GameObject("Key", typeof(RectTransform)));
+            keyObject.AddComponent<Image>();
+            UI_Key key = keyObject.AddComponent<UI_Key>();
+            key._acX = key._acY = key._acZ = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+            key.Scale = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
+            key.BaseOffsetVector = new Vector2(0f, 100f);
+            key.BaseOffsetVectorAnimation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f));
+            key.CoinMovementTime = 1f;
+            Obj("KeysPooler").AddComponent<global::KeysPooler>().PoolingObject = keyObject;
+        }
+
+        static void MissionComplete()
+        {
+            GameObject panel = Ui("MissionCompletePanel", canvas);
+            MissionCompleteDialogue dialogue = panel.AddComponent<MissionCompleteDialogue>();
+            dialogue.LevelText = Text("CompletedLevelText", panel.transform);
+            dialogue.KeysText = Text("KeysWonText", panel.transform);
+            MenuButton("AcceptButton", panel.transform, dialogue.Accept);
+            MenuButton("CancelButton", panel.transform, dialogue.Cancel);
         }
 
         /// <summary>The ESC menu: its buttons open and close its panels; the quit and help panels sit beside it.</summary>

@@ -1,21 +1,61 @@
 using System;
+using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// The keys earned on the current island.
+/// The keys earned on the islands: the boat hands them over when the player travels on, and they
+/// fly to the counter.
 /// </summary>
 public class KeysCollector : MonoBehaviour
 {
+    public static KeysCollector instance = null;
+
     [Serializable]
     public class KeysCollector_SerializationData
     {
         public int CollectedKeys;
     }
 
-    /// <summary>
-    /// Keys collected in this round.
-    /// </summary>
     public int CollectedKeys;
+
+    public Transform BoatButton;
+    public TextMeshProUGUI KeysCounterText;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    /// <summary>
+    /// The boat leaves once this round has won a key; the keys new in this round come along.
+    /// </summary>
+    public void OnBoatButtonClicked()
+    {
+        MainGameDataController.sReadIslandStatesForCurRound(out bool key0, out bool key1, out bool key2,
+            out bool key0_Base, out bool key1_Base, out bool key2_Base,
+            out float filling, out int param0, out float param1, out float param2);
+        if (!key0 && !key1 && !key2)
+        {
+            return;
+        }
+        int newKeys = (key0 && !key0_Base ? 1 : 0) + (key1 && !key1_Base ? 1 : 0) + (key2 && !key2_Base ? 1 : 0);
+        MainGameDataController.sGoToNextIlandButtonClicked(() => CollectKeys(newKeys));
+    }
+
+    void CollectKeys(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            KeysPooler.instance.dGetNewInstanceOfGO().GetComponent<UI_Key>().Spawn(BoatButton, KeysCounterText.transform);
+        }
+        CollectedKeys += count;
+        UpdateCounter();
+    }
+
+    void UpdateCounter()
+    {
+        KeysCounterText.text = CollectedKeys.ToString();
+    }
 
     public KeysCollector_SerializationData SerializeData()
     {
@@ -25,10 +65,14 @@ public class KeysCollector : MonoBehaviour
     }
 
     /// <summary>
-    /// Null data is a new round: no keys.
+    /// Null data (a new island) keeps the keys of this session.
     /// </summary>
     public void DeSerializeData(KeysCollector_SerializationData inputData)
     {
-        CollectedKeys = inputData == null ? 0 : inputData.CollectedKeys;
+        if (inputData != null)
+        {
+            CollectedKeys = inputData.CollectedKeys;
+        }
+        UpdateCounter();
     }
 }

@@ -8,19 +8,67 @@ public class UI_LeftPanel_NextIlandProgress : MonoBehaviour
 {
     public enum nextIlandMode { _3Params, _LevelOnly, _PercentageOnly, _Ww }
 
+    public static UI_LeftPanel_NextIlandProgress instance = null;
+
+    public subUI_LeftPanel_NextIlandProgress_KeyLine LevelLine;
+    public subUI_LeftPanel_NextIlandProgress_KeyLine Condition1Line;
+    public subUI_LeftPanel_NextIlandProgress_KeyLine Condition2Line;
+    public subUI_LeftPanel_NextIlandProgress_WwLine WwLine;
+    public subUI_LeftPanel_NextIlandProgress_CollectionLine CollectionLine;
+
+    bool WwMode = false;
+
+    void Awake()
+    {
+        // Hidden until the pointer is on the boat.
+        instance = this;
+        gameObject.SetActive(false);
+    }
+
     public static void sSetWwMode(bool state)
     {
+        if (instance == null) return;
+        instance.WwMode = state;
     }
 
     public static void sVisualizeHint(nextIlandMode mode)
     {
+        if (instance == null) return;
+        instance.VisualizeHint(mode);
+    }
+
+    /// <summary>
+    /// The lines of the mode, with what this round has reached.
+    /// </summary>
+    void VisualizeHint(nextIlandMode mode)
+    {
+        MainGameDataController.sReadIslandStatesForCurRound(out bool key0, out bool key1, out bool key2,
+            out bool key0_Base, out bool key1_Base, out bool key2_Base,
+            out float filling, out int param0, out float param1, out float param2);
+
+        LevelLine.gameObject.SetActive(mode == nextIlandMode._3Params || mode == nextIlandMode._LevelOnly);
+        LevelLine.UpdateLineData(key0_Base, key0, param0);
+        Condition1Line.gameObject.SetActive(mode == nextIlandMode._3Params || mode == nextIlandMode._PercentageOnly);
+        Condition1Line.UpdateLineData(key1_Base, key1, param1);
+        Condition2Line.gameObject.SetActive(mode == nextIlandMode._3Params);
+        Condition2Line.UpdateLineData(key2_Base, key2, param2);
+        WwLine.gameObject.SetActive(WwMode || mode == nextIlandMode._Ww);
+
+        gameObject.SetActive(true);
     }
 
     public static void sHide()
     {
+        if (instance == null) return;
+        instance.gameObject.SetActive(false);
     }
 
     public void Set_CollectableInfo(BuildingObject reward, bool state)
     {
+        CollectionLine.gameObject.SetActive(reward != null);
+        if (reward != null)
+        {
+            CollectionLine.UpdateLineData(reward, state);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -5,7 +6,26 @@ using UnityEngine;
 /// </summary>
 public class UI_LevelLocked_Info : MonoBehaviour
 {
+    public static UI_LevelLocked_Info instance = null;
+
+    public TextMeshProUGUI LevelText;
+
+    void Awake()
+    {
+        instance = this;
+        gameObject.SetActive(false);
+    }
+
+    public static void sShow(LevelItem_Object level)
+    {
+        if (instance == null) return;
+        instance.LevelText.text = level.Data.Id.ToString();
+        instance.gameObject.SetActive(true);
+    }
+
     public static void sHide()
     {
+        if (instance == null) return;
+        instance.gameObject.SetActive(false);
     }
 }

@@ -1,9 +1,10 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// One level in the missions list: its base settings and its current state.
 /// </summary>
-public class subUI_LevelItem_Mirror : MonoBehaviour
+public class subUI_LevelItem_Mirror : MonoBehaviour, IPointerClickHandler
 {
     /// <summary>
     /// The level asset; never written. CurSettings is the runtime copy that LevelsDB makes.
@@ -50,5 +51,23 @@ public class subUI_LevelItem_Mirror : MonoBehaviour
         {
             CompleteProject.BuildingsCardsController.sAddCardToCollection(revard);
         }
+    }
+
+    /// <summary>
+    /// Travels to this level when it is reached; otherwise the missions panel stays, telling so.
+    /// </summary>
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        UI_LevelLocked_Info.sHide();
+        UI_LevelUnLocked_Info.sHide();
+        if (CurSettings.Data.Reached)
+        {
+            UI_LevelUnLocked_Info.sShow(CurSettings);
+        }
+        else
+        {
+            UI_LevelLocked_Info.sShow(CurSettings);
+        }
+        MainGameDataController.sGoToIlandEvent(CurSettings.Data.Id);
     }
 }
