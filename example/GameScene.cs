@@ -18,6 +18,7 @@ namespace Example
         public const int StartSeed = 1001;
 
         static Transform canvas;
+        static GameObject optionsPanel;
 
         public static void Build()
         {
@@ -104,6 +105,7 @@ namespace Example
             statistics.terrainGenerator = generator;
             Preview(colorizator);
             Add<CentralInput>(Obj("CentralInput")).boxGrid = grid;
+            Add<CursorLockingSystem>(Obj("CursorLocking"));
 
             MainGameDataController game = Obj("GameData").AddComponent<MainGameDataController>();
             game.IlandSeed_Text = seedText;
@@ -128,6 +130,7 @@ namespace Example
             game.BoatButtonMessageController = boatButton;
             game.BoatHint = boatHint;
             EscMenu(menu, levels.gameObject, game);
+            Options(optionsPanel, game);
             MenuButton("RestartIslandButton", levels.transform, MainGameDataController.sRestartIland);
             MenuButton("RandomIslandButton", levels.transform, game.RandomIland);
             MenuButton("ResetWorldButton", levels.transform, game.ResetWorld);
@@ -376,6 +379,7 @@ namespace Example
             esc.mainDataObject = menu;
             esc.MissionsPanelRoot = missions;
             esc.OptionsPanel = Ui("OptionsPanel", menu.transform);
+            optionsPanel = esc.OptionsPanel;
             esc.CollectionPanel = Ui("CollectionPanel", menu.transform);
             esc.ResetGamePanel = Ui("ResetGamePanel", menu.transform);
             esc.NewGameButton = MenuButton("MissionsButton", menu.transform, esc.ChangeStateMissionPanel);
@@ -393,6 +397,42 @@ namespace Example
             MenuButton("QuitCancelButton", cancel.transform, () => cancel.SetActive(false));
             esc.HelpPanel.SetActive(false);
             esc.TerminateGamePanel.SetActive(false);
+        }
+
+        /// <summary>The options: language, volumes, cursor lock, screen shake, preview reaction time, landscape.</summary>
+        static void Options(GameObject panel, MainGameDataController game)
+        {
+            iUIOpt_LanguageController language = Ui("Language", panel.transform).AddComponent<iUIOpt_LanguageController>();
+            language.CoroutineRoot = game;
+            language.CentralLanguage = Text("LanguageText", language.transform);
+            MenuButton("PrevLangButton", language.transform, language.PrevLang);
+            MenuButton("NextLangButton", language.transform, language.NextLang);
+            language.ConfirmButton = MenuButton("ConfirmLangButton", language.transform, language.AssignLang).GetComponent<Button>();
+
+            OptionSlider("SfxVolumeSlider", panel.transform).onValueChanged.AddListener(MainGameDataController.sSetSfxVolume);
+            OptionSlider("AmbientVolumeSlider", panel.transform).onValueChanged.AddListener(MainGameDataController.sSetAmbientVolume);
+            OptionSlider("MusicVolumeSlider", panel.transform).onValueChanged.AddListener(MainGameDataController.sSetMusicVolume);
+            Ui("CursorLockToggle", panel.transform).AddComponent<Toggle>().gameObject.AddComponent<iUI_Control.iUI_Control_LockCursorMode>();
+            Ui("ScreenShakeToggle", panel.transform).AddComponent<Toggle>().gameObject.AddComponent<iUI_Control.iUI_Control_ScreenShake>();
+            Slider reaction = OptionSlider("PreviewReactionSlider", panel.transform);
+            reaction.gameObject.AddComponent<iUI_Control.iUI_Control_BuildingSitePreview>().text = Text("PreviewReactionText", panel.transform);
+
+            GameObject landscapeObject = Ui("LandscapeToggle", panel.transform);
+            iUI_Control.iUI_Control_FP_Landscape landscape = landscapeObject.AddComponent<iUI_Control.iUI_Control_FP_Landscape>();
+            landscape.toggle = landscapeObject.AddComponent<Toggle>();
+            landscape.text = Text("LandscapeText", landscapeObject.transform, "Landscape");
+            landscape.inputField = Ui("LandscapeInput", landscapeObject.transform).AddComponent<TMP_InputField>();
+            landscape.normalTextColor = Color.white;
+            landscape.disabledTextColor = new Color(0.5f, 0.5f, 0.5f);
+            landscape.toggle.isOn = true;
+            landscape.toggle.onValueChanged.AddListener(on => landscape.OnValueChanged());
+        }
+
+        static Slider OptionSlider(string name, Transform parent)
+        {
+            Slider slider = Ui(name, parent).AddComponent<Slider>();
+            slider.value = 1f;
+            return slider;
         }
 
         static Image MenuButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick)

@@ -354,6 +354,7 @@ public class MainGameDataController : MonoBehaviour
                 this.settings = (UISettings)bf.Deserialize(file);
                 file.Close();
             }
+            LocalizationManager.Language = settings.SelectedLanguage;
         }
         else
         {//Если файла данных нет, то грузим дефолтные настройки

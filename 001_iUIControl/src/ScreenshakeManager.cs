@@ -11,7 +11,8 @@ public class ScreenshakeManager : MonoBehaviour
     public float ShakeTime = 0.3f;
     public float ShakeAmplitude = 0.2f;
 
-    bool NoShakeMode = false;
+    // Static, as the settings are applied before this wakes.
+    static bool NoShakeMode = false;
     float ShakeStrength = 0f;
     float ShakeTimeLeft = 0f;
 
@@ -22,7 +23,7 @@ public class ScreenshakeManager : MonoBehaviour
 
     public static void sShake(float strength)
     {
-        if (instance == null || instance.NoShakeMode) return;
+        if (instance == null || NoShakeMode) return;
         bool shaking = instance.ShakeTimeLeft > 0f;
         instance.ShakeStrength = strength;
         instance.ShakeTimeLeft = instance.ShakeTime;
@@ -50,12 +51,11 @@ public class ScreenshakeManager : MonoBehaviour
 
     public static bool sGetNoShakeMode()
     {
-        return instance != null && instance.NoShakeMode;
+        return NoShakeMode;
     }
 
     public static void sSetNoShakeMode(bool state)
     {
-        if (instance == null) return;
-        instance.NoShakeMode = state;
+        NoShakeMode = state;
     }
 }

@@ -33,6 +33,7 @@ public class UI_HashedBuildingPanelController : MonoBehaviour
         if (instance == null)
         {
             instance = this;
+            Assets.SimpleLocalization.LocalizationManager.PostLocalizationChanged += UpdateText;
         }
     }
 

@@ -1,4 +1,4 @@
-// Plain stand-in for the Unity engine (not rebuilt here): the mouse cursor image, recorded.
+// Plain stand-in for the Unity engine (not rebuilt here): the mouse cursor image and lock, recorded.
 namespace UnityEngine
 {
     public enum CursorMode
@@ -7,8 +7,20 @@ namespace UnityEngine
         ForceSoftware = 1
     }
 
+    public enum CursorLockMode
+    {
+        None = 0,
+        Locked = 1,
+        Confined = 2
+    }
+
     public static class Cursor
     {
+        /// <summary>Where the cursor is held: recorded, as there is no window here.</summary>
+        public static CursorLockMode lockState { get; set; }
+
+        public static bool visible { get; set; } = true;
+
         /// <summary>The texture last set (null is the system cursor), for the host and the tests.</summary>
         public static Texture2D texture { get; private set; }
 
