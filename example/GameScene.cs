@@ -69,6 +69,7 @@ namespace Example
             cameraObject.transform.localPosition = new Vector3(0f, 70f, -25f);
             cameraObject.transform.localRotation = Quaternion.Euler(70f, 0f, 0f);
             cameraObject.AddComponent<Camera>();
+            Music(rig);
 
             // UI.
             TextMeshProUGUI seedText = Text("IlandSeedText", canvas);
@@ -412,20 +413,32 @@ namespace Example
             OptionSlider("SfxVolumeSlider", panel.transform).onValueChanged.AddListener(MainGameDataController.sSetSfxVolume);
             OptionSlider("AmbientVolumeSlider", panel.transform).onValueChanged.AddListener(MainGameDataController.sSetAmbientVolume);
             OptionSlider("MusicVolumeSlider", panel.transform).onValueChanged.AddListener(MainGameDataController.sSetMusicVolume);
-            Ui("CursorLockToggle", panel.transform).AddComponent<Toggle>().gameObject.AddComponent<iUI_Control.iUI_Control_LockCursorMode>();
-            Ui("ScreenShakeToggle", panel.transform).AddComponent<Toggle>().gameObject.AddComponent<iUI_Control.iUI_Control_ScreenShake>();
+            OptionToggle("CursorLockToggle", panel.transform).gameObject.AddComponent<iUI_Control.iUI_Control_LockCursorMode>();
+            OptionToggle("ScreenShakeToggle", panel.transform).gameObject.AddComponent<iUI_Control.iUI_Control_ScreenShake>();
             Slider reaction = OptionSlider("PreviewReactionSlider", panel.transform);
             reaction.gameObject.AddComponent<iUI_Control.iUI_Control_BuildingSitePreview>().text = Text("PreviewReactionText", panel.transform);
 
             GameObject landscapeObject = Ui("LandscapeToggle", panel.transform);
             iUI_Control.iUI_Control_FP_Landscape landscape = landscapeObject.AddComponent<iUI_Control.iUI_Control_FP_Landscape>();
-            landscape.toggle = landscapeObject.AddComponent<Toggle>();
+            landscape.toggle = OptionToggle(landscapeObject);
             landscape.text = Text("LandscapeText", landscapeObject.transform, "Landscape");
             landscape.inputField = Ui("LandscapeInput", landscapeObject.transform).AddComponent<TMP_InputField>();
             landscape.normalTextColor = Color.white;
             landscape.disabledTextColor = new Color(0.5f, 0.5f, 0.5f);
             landscape.toggle.isOn = true;
             landscape.toggle.onValueChanged.AddListener(on => landscape.OnValueChanged());
+        }
+
+        static Toggle OptionToggle(string name, Transform parent)
+        {
+            return OptionToggle(Ui(name, parent));
+        }
+
+        static Toggle OptionToggle(GameObject go)
+        {
+            Toggle toggle = go.AddComponent<Toggle>();
+            toggle.onValueChanged.AddListener(on => InterfaceAudioPlayer.sPlayToggleClickSound());
+            return toggle;
         }
 
         static Slider OptionSlider(string name, Transform parent)
@@ -438,7 +451,9 @@ namespace Example
         static Image MenuButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
         {
             GameObject go = Ui(name, parent);
-            go.AddComponent<Button>().onClick.AddListener(onClick);
+            Button button = go.AddComponent<Button>();
+            button.onClick.AddListener(onClick);
+            button.onClick.AddListener(name == "CloseButton" ? InterfaceAudioPlayer.sPlayWindowCloseSound : InterfaceAudioPlayer.sPlayButtonClickSound);
             return go.AddComponent<Image>();
         }
 
@@ -497,6 +512,27 @@ namespace Example
             item.name = name;
             item.ClipAudioVariations = new[] { AudioClip.Create(name, 22050, 1, 44100, false) };
             return item;
+        }
+
+        /// <summary>The main playlist of two songs, and the zone music: the boss near its place, the main theme while its object lives.</summary>
+        static void Music(GameObject rig)
+        {
+            GameObject music = Obj("Music");
+            music.AddComponent<PlayListPlayer>();
+            PlayList main = ScriptableObject.CreateInstance<PlayList>();
+            main.name = "Main";
+            main.Clips = new List<AudioClip> { AudioClip.Create("Song1", 44100 * 20, 2, 44100, false), AudioClip.Create("Song2", 44100 * 30, 2, 44100, false) };
+            music.AddComponent<Main_PlayList_Player>().Main_PlayList = main;
+
+            GameObject boss = Obj("BossZone");
+            boss.transform.position = new Vector3(200f, 0f, 200f);
+            PlayBossMusicController bossMusic = boss.AddComponent<PlayBossMusicController>();
+            bossMusic.Target = rig;
+            bossMusic.BossMusic = AudioClip.Create("BossTheme", 44100 * 40, 2, 44100, false);
+
+            GameObject theme = Obj("MainThemeZone");
+            theme.SetActive(false);
+            theme.AddComponent<PlayMainThemeMusicController>().MainThemeSound = AudioClip.Create("MainTheme", 44100 * 40, 2, 44100, false);
         }
 
         static void InterfaceAudio(Statistics statistics)
@@ -672,7 +708,9 @@ namespace Example
         {
             GameObject sound = Prefab(name);
             sound.SetActive(false);
-            sound.AddComponent<AudioSource>().maxDistance = 50f;
+            AudioSource source = sound.AddComponent<AudioSource>();
+            source.maxDistance = 50f;
+            source.loop = true;
             sound.AddComponent<World_SoundZone_SoudSourceController>();
             return sound;
         }

@@ -155,7 +155,7 @@ namespace Example
             target.GetComponent<Slider>().value = Number(value);
         }
 
-        /// <summary>The screen: each active text and slider, then the active panels.</summary>
+        /// <summary>The screen: each active text and slider, then the active panels, then what plays.</summary>
         public static string State()
         {
             List<KeyValuePair<Transform, string>> items = new List<KeyValuePair<Transform, string>>();
@@ -187,6 +187,14 @@ namespace Example
                 output.WriteLine(Label(item.Key, items) + ": " + item.Value);
             }
             output.WriteLine("panels: " + string.Join(", ", panels));
+            // The speakers: what each playing source plays, as the stand-in records it.
+            foreach (AudioSource source in Host.LiveGameObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<AudioSource>()))
+            {
+                if (source.isPlaying && source.clip != null)
+                {
+                    output.WriteLine(string.Format(CultureInfo.InvariantCulture, "playing: {0} volume {1:0.00}{2}", source.clip.name, source.volume, source.loop ? " loop" : string.Empty));
+                }
+            }
             return output.ToString();
         }
 

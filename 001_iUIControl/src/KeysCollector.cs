@@ -1,5 +1,6 @@
 using System;
 using TMPro;
+using CompleteProject;
 using UnityEngine;
 
 /// <summary>
@@ -47,6 +48,10 @@ public class KeysCollector : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             KeysPooler.instance.dGetNewInstanceOfGO().GetComponent<UI_Key>().Spawn(BoatButton, KeysCounterText.transform);
+        }
+        if (count > 0)
+        {
+            InterfaceAudioPlayer.sPlaySpentKeysSound();
         }
         CollectedKeys += count;
         UpdateCounter();
