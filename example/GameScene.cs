@@ -89,7 +89,7 @@ namespace Example
             LevelsDB levels = MissionsPanel(db, menu.transform);
             UI_BuildingInfo buildingInfo = InfoPanel(colorizator);
             UI_BuildingErrorInfo errorInfo = ErrorPanel(colorizator);
-            Add<UI_Info_CurrentLevel_Progress>(Ui("CurrentLevelProgressPanel", canvas));
+            ProgressPanel();
             GameObject boat = Ui("BoatButton", canvas);
             subUI_LeftPanel_NextIlandProgress boatButton = boat.AddComponent<subUI_LeftPanel_NextIlandProgress>();
             UI_LeftPanel_NextIlandProgress boatHint = BoatHint();
@@ -192,10 +192,22 @@ namespace Example
             tower.TriggerStat = "STAT_TOWERS";
             wonder.IsWw = true;
             wonder.IsCantBeInHand = true;
-            wonder.WwPlaceLocation = new Vector3(0f, 0f, 0f);
+            // Cast down from above the island onto the ground at the centre.
+            wonder.WwPlaceLocation = new Vector3(0f, 40f, 0f);
             wonder.TriggerAch = "ACH_WONDER";
-            wonder.BuildingPrefabs[0].AddComponent<BuildingWw>();
+            Wonder(wonder.BuildingPrefabs[0], house);
             return new List<BuildingObject> { house, farm, well, market, tower, wonder };
+        }
+
+        /// <summary>The wonder's three stages: a house, five points, one island level.</summary>
+        static void Wonder(GameObject prefab, BuildingObject house)
+        {
+            BuildingWw ww = prefab.AddComponent<BuildingWw>();
+            ww.Levels = new[] { Obj("Stage1", prefab.transform), Obj("Stage2", prefab.transform), Obj("Stage3", prefab.transform) };
+            ww.LastLevel = new[] { Obj("Completed", prefab.transform) };
+            ww.Stages.Add(new BuildingWw.BuildingWwStage { Mode = BuildingWw.BuildingWwMode.buildBuildingsCount, DesiredCounter = 1, DesiredBuildings = new[] { house } });
+            ww.Stages.Add(new BuildingWw.BuildingWwStage { Mode = BuildingWw.BuildingWwMode.pointsReceived, DesiredCounter = 5, DesiredBuildings = new BuildingObject[0] });
+            ww.Stages.Add(new BuildingWw.BuildingWwStage { Mode = BuildingWw.BuildingWwMode.levelsReaching, DesiredCounter = 1, DesiredBuildings = new BuildingObject[0] });
         }
 
         static BuildingObject Building(string name, int bonus, float influence, Biome[] biomes, int fromLevel, Vector2Int[] cells)
@@ -321,22 +333,46 @@ namespace Example
             hint.LevelLine = KeyLine("LevelLine", panel.transform, "Int.Progress.TravelOpenOnLevel");
             hint.Condition1Line = KeyLine("Condition1Line", panel.transform, "Int.Progress.Filling");
             hint.Condition2Line = KeyLine("Condition2Line", panel.transform, "Int.Progress.Filling");
-            GameObject ww = Ui("WwLine", panel.transform);
-            hint.WwLine = ww.AddComponent<subUI_LeftPanel_NextIlandProgress_WwLine>();
-            hint.WwLine.InfoLine = Text("Info", ww.transform);
-            hint.WwLine.ImageForeground = Ui("Completed", ww.transform);
-            hint.WwLine.WwMissionLine_Universal = new LocalizedText_Interface { LocaleKey = "Int.Ww.Line" };
-            hint.WwLine.WwMissionLine_Completed = new LocalizedText_Interface { LocaleKey = "Int.Ww.Completed" };
-            GameObject reward = Ui("CollectionLine", panel.transform);
-            hint.CollectionLine = reward.AddComponent<subUI_LeftPanel_NextIlandProgress_CollectionLine>();
-            hint.CollectionLine.ImageItem = Ui("Icon", reward.transform).AddComponent<RawImage>();
-            hint.CollectionLine.ImageItem.material = new Material(Shader.Find("Grayscale"));
-            hint.CollectionLine.InfoLine = Text("Info", reward.transform);
-            hint.CollectionLine.IconConfirmed = Ui("Confirmed", reward.transform);
-            hint.CollectionLine.KeyAlreadyReached_Base_Lang = new LocalizedText_Interface { LocaleKey = "Int.Progress.KeyReached" };
-            hint.CollectionLine.CollectedColor = Color.white;
-            hint.CollectionLine.UnCollectedColor = new Color(0.5f, 0.5f, 0.5f);
+            hint.WwLine = WwLine(panel.transform);
+            hint.CollectionLine = CollectionLine(panel.transform);
             return hint;
+        }
+
+        /// <summary>The current island's progress: the same lines as the boat's hint, kept current.</summary>
+        static void ProgressPanel()
+        {
+            GameObject panel = Ui("CurrentLevelProgressPanel", canvas);
+            UI_Info_CurrentLevel_Progress progress = panel.AddComponent<UI_Info_CurrentLevel_Progress>();
+            progress.LevelLine = KeyLine("LevelLine", panel.transform, "Int.Progress.TravelOpenOnLevel");
+            progress.Condition1Line = KeyLine("Condition1Line", panel.transform, "Int.Progress.Filling");
+            progress.Condition2Line = KeyLine("Condition2Line", panel.transform, "Int.Progress.Filling");
+            progress.WwLine = WwLine(panel.transform);
+            progress.CollectionLine = CollectionLine(panel.transform);
+        }
+
+        static subUI_LeftPanel_NextIlandProgress_WwLine WwLine(Transform parent)
+        {
+            GameObject ww = Ui("WwLine", parent);
+            subUI_LeftPanel_NextIlandProgress_WwLine line = ww.AddComponent<subUI_LeftPanel_NextIlandProgress_WwLine>();
+            line.InfoLine = Text("Info", ww.transform);
+            line.ImageForeground = Ui("Completed", ww.transform);
+            line.WwMissionLine_Universal = new LocalizedText_Interface { LocaleKey = "Int.Ww.Line" };
+            line.WwMissionLine_Completed = new LocalizedText_Interface { LocaleKey = "Int.Ww.Completed" };
+            return line;
+        }
+
+        static subUI_LeftPanel_NextIlandProgress_CollectionLine CollectionLine(Transform parent)
+        {
+            GameObject reward = Ui("CollectionLine", parent);
+            subUI_LeftPanel_NextIlandProgress_CollectionLine line = reward.AddComponent<subUI_LeftPanel_NextIlandProgress_CollectionLine>();
+            line.ImageItem = Ui("Icon", reward.transform).AddComponent<RawImage>();
+            line.ImageItem.material = new Material(Shader.Find("Grayscale"));
+            line.InfoLine = Text("Info", reward.transform);
+            line.IconConfirmed = Ui("Confirmed", reward.transform);
+            line.KeyAlreadyReached_Base_Lang = new LocalizedText_Interface { LocaleKey = "Int.Progress.KeyReached" };
+            line.CollectedColor = Color.white;
+            line.UnCollectedColor = new Color(0.5f, 0.5f, 0.5f);
+            return line;
         }
 
         static subUI_LeftPanel_NextIlandProgress_KeyLine KeyLine(string name, Transform parent, string key)

@@ -28,18 +28,20 @@ public class KeysCollector : MonoBehaviour
     }
 
     /// <summary>
-    /// The boat leaves once this round has won a key; the keys new in this round come along.
+    /// The boat leaves once this round has won a key, or completed its wonder; the keys new in this
+    /// round come along.
     /// </summary>
     public void OnBoatButtonClicked()
     {
         MainGameDataController.sReadIslandStatesForCurRound(out bool key0, out bool key1, out bool key2,
             out bool key0_Base, out bool key1_Base, out bool key2_Base,
             out float filling, out int param0, out float param1, out float param2);
-        if (!key0 && !key1 && !key2)
+        bool wwKey = GlobalWwManager.sIsWwCompletedInRound();
+        if (!key0 && !key1 && !key2 && !wwKey)
         {
             return;
         }
-        int newKeys = (key0 && !key0_Base ? 1 : 0) + (key1 && !key1_Base ? 1 : 0) + (key2 && !key2_Base ? 1 : 0);
+        int newKeys = (key0 && !key0_Base ? 1 : 0) + (key1 && !key1_Base ? 1 : 0) + (key2 && !key2_Base ? 1 : 0) + (wwKey ? 1 : 0);
         MainGameDataController.sGoToNextIlandButtonClicked(() => CollectKeys(newKeys));
     }
 

@@ -115,12 +115,17 @@ public class Statistics : MonoBehaviour
         });
     }
 
+    /// <summary>
+    /// The wonder's counters: a building counted the other way, points taken back.
+    /// </summary>
     public static void sPreviousBuilding_Memory_Add_Ww_Building(int counter, BuildingObject building)
     {
+        Remember(() => GlobalWwManager.TryPostCurStage_BuildingBuilded(-counter, building));
     }
 
     public static void sPreviousBuilding_Memory_Add_Ww_Score(int counter)
     {
+        Remember(() => GlobalWwManager.sRevertScore(counter));
     }
 
     public static void sPreviousBuilding_Memory_Clear()

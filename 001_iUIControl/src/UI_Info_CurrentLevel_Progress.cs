@@ -7,6 +7,12 @@ public class UI_Info_CurrentLevel_Progress : MonoBehaviour
 {
     public static UI_Info_CurrentLevel_Progress instance = null;
 
+    public subUI_LeftPanel_NextIlandProgress_KeyLine LevelLine;
+    public subUI_LeftPanel_NextIlandProgress_KeyLine Condition1Line;
+    public subUI_LeftPanel_NextIlandProgress_KeyLine Condition2Line;
+    public subUI_LeftPanel_NextIlandProgress_WwLine WwLine;
+    public subUI_LeftPanel_NextIlandProgress_CollectionLine CollectionLine;
+
     UI_LeftPanel_NextIlandProgress.nextIlandMode CurMode;
 
     void Awake()
@@ -20,6 +26,9 @@ public class UI_Info_CurrentLevel_Progress : MonoBehaviour
         instance.gameObject.SetActive(false);
     }
 
+    /// <summary>
+    /// Shows the panel, whose lines follow the island's state every frame while it is shown.
+    /// </summary>
     public static void sStartUpdate()
     {
         if (instance == null) return;
@@ -30,5 +39,28 @@ public class UI_Info_CurrentLevel_Progress : MonoBehaviour
     {
         if (instance == null) return;
         instance.CurMode = mode;
+    }
+
+    void Update()
+    {
+        MainGameDataController.sReadIslandStates(out bool key0, out bool key1, out bool key2,
+            out bool key0_Base, out bool key1_Base, out bool key2_Base,
+            out float filling, out int param0, out float param1, out float param2);
+        LevelItem_Object level = CurrentLevel();
+        UI_LeftPanel_NextIlandProgress.UpdateLines(CurMode, level != null && level.Ww != null, key0, key1, key2, key0_Base, key1_Base, key2_Base,
+            param0, param1, param2, LevelLine, Condition1Line, Condition2Line, WwLine);
+
+        BuildingObject reward = level == null ? null : level.GetCompletionRevard;
+        CollectionLine.gameObject.SetActive(reward != null);
+        if (reward != null)
+        {
+            CollectionLine.UpdateLineData(reward, key0 || key1 || key2 || GlobalWwManager.sIsWwCompletedInRound());
+        }
+    }
+
+    static LevelItem_Object CurrentLevel()
+    {
+        subUI_LevelItem_Mirror level = LevelsDB.instance.FindLevelMatch(LevelsDB.instance.GetCurrentActiveIlandId());
+        return level == null ? null : level.CurSettings;
     }
 }

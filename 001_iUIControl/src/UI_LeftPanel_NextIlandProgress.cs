@@ -45,16 +45,27 @@ public class UI_LeftPanel_NextIlandProgress : MonoBehaviour
         MainGameDataController.sReadIslandStatesForCurRound(out bool key0, out bool key1, out bool key2,
             out bool key0_Base, out bool key1_Base, out bool key2_Base,
             out float filling, out int param0, out float param1, out float param2);
-
-        LevelLine.gameObject.SetActive(mode == nextIlandMode._3Params || mode == nextIlandMode._LevelOnly);
-        LevelLine.UpdateLineData(key0_Base, key0, param0);
-        Condition1Line.gameObject.SetActive(mode == nextIlandMode._3Params || mode == nextIlandMode._PercentageOnly);
-        Condition1Line.UpdateLineData(key1_Base, key1, param1);
-        Condition2Line.gameObject.SetActive(mode == nextIlandMode._3Params);
-        Condition2Line.UpdateLineData(key2_Base, key2, param2);
-        WwLine.gameObject.SetActive(WwMode || mode == nextIlandMode._Ww);
-
+        UpdateLines(mode, WwMode, key0, key1, key2, key0_Base, key1_Base, key2_Base, param0, param1, param2,
+            LevelLine, Condition1Line, Condition2Line, WwLine);
         gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// Shows the key lines of the mode with their states, and the wonder's line where there is one.
+    /// </summary>
+    public static void UpdateLines(nextIlandMode mode, bool wwMode, bool key0, bool key1, bool key2,
+        bool key0_Base, bool key1_Base, bool key2_Base, int param0, float param1, float param2,
+        subUI_LeftPanel_NextIlandProgress_KeyLine levelLine, subUI_LeftPanel_NextIlandProgress_KeyLine condition1Line,
+        subUI_LeftPanel_NextIlandProgress_KeyLine condition2Line, subUI_LeftPanel_NextIlandProgress_WwLine wwLine)
+    {
+        levelLine.gameObject.SetActive(mode == nextIlandMode._3Params || mode == nextIlandMode._LevelOnly);
+        levelLine.UpdateLineData(key0_Base, key0, param0);
+        condition1Line.gameObject.SetActive(mode == nextIlandMode._3Params || mode == nextIlandMode._PercentageOnly);
+        condition1Line.UpdateLineData(key1_Base, key1, param1);
+        condition2Line.gameObject.SetActive(mode == nextIlandMode._3Params);
+        condition2Line.UpdateLineData(key2_Base, key2, param2);
+        wwLine.gameObject.SetActive(wwMode || mode == nextIlandMode._Ww);
+        GlobalWwManager.sUpdateWwLine(wwLine);
     }
 
     public static void sHide()
