@@ -100,7 +100,7 @@ namespace Example
             keys.KeysCounterText = Text("KeysCounter", canvas);
             boat.AddComponent<Button>().onClick.AddListener(keys.OnBoatButtonClicked);
             KeysPooler();
-            MissionComplete();
+            GameObject missionComplete = MissionComplete();
 
             Terrain_Generator generator = Generator(colorizator, grid, gridVisualizer, humans, foliage, cards, buildingInfo, errorInfo, clouds, batcher, rig);
             statistics.terrainGenerator = generator;
@@ -125,13 +125,15 @@ namespace Example
             game.humansOctaTree = humans;
             game.keysCollector = keys;
             game.levelsDB = levels;
-            game.firstLevelStartedController = Hint<iUI_FirstLevelStarted_Conroller>("FirstLevelStartedHint", hand.gameObject);
-            game.firstLevelCompletedController = Hint<iUI_FirstLevelCompleted_Conroller>("FirstLevelCompletedHint", boat);
-            game.firstHelpController = Hint<iUI_FirstHelp_Controller>("FirstHelpHint", stats.gameObject);
             game.BoatButtonMessageController = boatButton;
             game.BoatHint = boatHint;
-            EscMenu(menu, levels.gameObject, game);
+            ESC_Controller esc = EscMenu(menu, levels.gameObject, game);
             Options(optionsPanel, game);
+            // The first-time hints, each done when its target opens.
+            game.firstLevelStartedController = Hint<iUI_FirstLevelStarted_Conroller>("FirstLevelStartedHint", buildingInfo.gameObject, "Point at a card to see its building");
+            game.firstLevelCompletedController = Hint<iUI_FirstLevelCompleted_Conroller>("FirstLevelCompletedHint", missionComplete, "A key is won: click the boat to travel on");
+            game.firstHelpController = Hint<iUI_FirstHelp_Controller>("FirstHelpHint", esc.HelpPanel, "Press F1 for help");
+            LeftPanelHints(stats);
             MenuButton("RestartIslandButton", levels.transform, MainGameDataController.sRestartIland);
             MenuButton("RandomIslandButton", levels.transform, game.RandomIland);
             MenuButton("ResetWorldButton", levels.transform, game.ResetWorld);
@@ -355,7 +357,7 @@ namespace Example
             GameObject ww = Ui("WwLine", parent);
             subUI_LeftPanel_NextIlandProgress_WwLine line = ww.AddComponent<subUI_LeftPanel_NextIlandProgress_WwLine>();
             line.InfoLine = Text("Info", ww.transform);
-            line.ImageForeground = Ui("Completed", ww.transform);
+            line.ImageForeground = Text("Completed", ww.transform, "won").gameObject;
             line.WwMissionLine_Universal = new LocalizedText_Interface { LocaleKey = "Int.Ww.Line" };
             line.WwMissionLine_Completed = new LocalizedText_Interface { LocaleKey = "Int.Ww.Completed" };
             return line;
@@ -368,7 +370,7 @@ namespace Example
             line.ImageItem = Ui("Icon", reward.transform).AddComponent<RawImage>();
             line.ImageItem.material = new Material(Shader.Find("Grayscale"));
             line.InfoLine = Text("Info", reward.transform);
-            line.IconConfirmed = Ui("Confirmed", reward.transform);
+            line.IconConfirmed = Text("Confirmed", reward.transform, "won").gameObject;
             line.KeyAlreadyReached_Base_Lang = new LocalizedText_Interface { LocaleKey = "Int.Progress.KeyReached" };
             line.CollectedColor = Color.white;
             line.UnCollectedColor = new Color(0.5f, 0.5f, 0.5f);
@@ -380,7 +382,7 @@ namespace Example
             GameObject go = Ui(name, parent);
             subUI_LeftPanel_NextIlandProgress_KeyLine line = go.AddComponent<subUI_LeftPanel_NextIlandProgress_KeyLine>();
             line.InfoLine = Text("Info", go.transform);
-            line.KeyForeground = Ui("Key", go.transform);
+            line.KeyForeground = Text("Key", go.transform, "won").gameObject;
             line.TravelOpenOnIlandLevel_Lang = new LocalizedText_Interface { LocaleKey = key };
             line.KeyAlreadyReached_Base_Lang = new LocalizedText_Interface { LocaleKey = "Int.Progress.KeyReached" };
             return line;
@@ -399,7 +401,7 @@ namespace Example
             Obj("KeysPooler").AddComponent<global::KeysPooler>().PoolingObject = keyObject;
         }
 
-        static void MissionComplete()
+        static GameObject MissionComplete()
         {
             GameObject panel = Ui("MissionCompletePanel", canvas);
             MissionCompleteDialogue dialogue = panel.AddComponent<MissionCompleteDialogue>();
@@ -407,10 +409,11 @@ namespace Example
             dialogue.KeysText = Text("KeysWonText", panel.transform);
             MenuButton("AcceptButton", panel.transform, dialogue.Accept);
             MenuButton("CancelButton", panel.transform, dialogue.Cancel);
+            return panel;
         }
 
         /// <summary>The ESC menu: its buttons open and close its panels; the quit and help panels sit beside it.</summary>
-        static void EscMenu(GameObject menu, GameObject missions, MainGameDataController game)
+        static ESC_Controller EscMenu(GameObject menu, GameObject missions, MainGameDataController game)
         {
             ESC_Controller esc = Obj("EscController").AddComponent<ESC_Controller>();
             esc.mainDataObject = menu;
@@ -434,6 +437,7 @@ namespace Example
             MenuButton("QuitCancelButton", cancel.transform, () => cancel.SetActive(false));
             esc.HelpPanel.SetActive(false);
             esc.TerminateGamePanel.SetActive(false);
+            return esc;
         }
 
         /// <summary>The options: language, volumes, cursor lock, screen shake, preview reaction time, landscape.</summary>
@@ -530,10 +534,42 @@ namespace Example
             return info;
         }
 
-        static T Hint<T>(string name, GameObject target) where T : MonoBehaviour
+        /// <summary>The hints of the stats panel, the review prompt, the link, the disclaimer and the tooltip.</summary>
+        static void LeftPanelHints(UI_GameStatsRoot stats)
+        {
+            stats.ScoreText.gameObject.AddComponent<subUI_LeftPanel_TotalScore>();
+            stats.ILevelProgress.gameObject.AddComponent<subUI_LeftPanel_IlandLevelProgress>().targetObjectTransform = stats.ILevelProgress.transform;
+
+            GameObject score = Ui("TotalScoreHintPanel", canvas);
+            UI_LeftPanel_TotalScore scoreHint = score.AddComponent<UI_LeftPanel_TotalScore>();
+            scoreHint.BestScoreText = Text("BestScoreText", score.transform);
+            scoreHint.CurrentScoreText = Text("CurrentScoreText", score.transform);
+            GameObject level = Ui("LevelProgressHintPanel", canvas);
+            level.AddComponent<UI_LeftPanel_IlandLevelProgress>().PointsNeededText = Text("PointsNeededText", level.transform);
+
+            Review review = Obj("Review").AddComponent<Review>();
+            review.reviewBody = Ui("ReviewPanel", canvas);
+            Text("ReviewText", review.reviewBody.transform, "Enjoying the islands? Leave a review!");
+
+            GoToURL link = Ui("LinkButton", stats.transform).AddComponent<GoToURL>();
+            link.gameObject.AddComponent<Button>().onClick.AddListener(link.OpenURL);
+            GameObject disclaimer = Ui("DisclaimerPanel", canvas);
+            disclaimer.AddComponent<Disclaimer>();
+            Text("DisclaimerText", disclaimer.transform, "A work in progress: islands may change.");
+            GameObject cog = Ui("CogButton", stats.transform);
+            cog.AddComponent<Button>().onClick.AddListener(ESC_Controller.sShow);
+            CogButtonController_Mirror mirror = Obj("Cog", cog.transform).AddComponent<CogButtonController_Mirror>();
+            mirror.Ac = mirror.gameObject.AddComponent<Animator>();
+            cog.AddComponent<CogButtonController>().mirror = mirror;
+            GameObject tooltip = Ui("ControlsTooltip", canvas);
+            tooltip.AddComponent<iUI_OneClickHideTooltip_ex1>();
+            Text("ControlsText", tooltip.transform, "Left click: build; right click or Escape: cancel");
+        }
+
+        static T Hint<T>(string name, GameObject target, string text) where T : MonoBehaviour
         {
             GameObject hint = Ui(name, canvas);
-            Text("Text", hint.transform, name);
+            Text("Text", hint.transform, text);
             FieldInfo field = typeof(T).GetField("targetToControl");
             T controller = hint.AddComponent<T>();
             field.SetValue(controller, target);

@@ -1101,6 +1101,7 @@ public class MainGameDataController : MonoBehaviour
 		if (key0Diff || key1Diff || key2Diff)
 		{
 			UI_GameStatsRoot.sPlayNewSubLevelParticles();
+			sFirstLevelCompleted_Update(true);
 		}
 	}
 

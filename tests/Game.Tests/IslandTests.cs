@@ -8,7 +8,7 @@ namespace Game.Tests
     /// <summary>Jobs 8 and 9: travel to the next island, and the missions panel.</summary>
     public class IslandTests
     {
-        const string ThreeBuildings = "click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse\nseconds 2\n"
+        public const string ThreeBuildings = "click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse\nseconds 2\n"
             + "click BuildingItem_Base (Farm)\naim -1 5\nframes 3\npress LeftMouse\nseconds 2\n"
             + "click BuildingItem_Base (House)\naim -4 2\nframes 3\npress LeftMouse\nseconds 3";
 
