@@ -58,7 +58,13 @@ namespace Example
 
             BoxGrid grid = Add<BoxGrid>(Obj("Grid"));
             BoxGreedVisualizer gridVisualizer = Add<BoxGreedVisualizer>(Obj("GridVisualizer"));
+            gridVisualizer.GridMesh = gridVisualizer.gameObject.AddComponent<MeshFilter>();
+            gridVisualizer.GridRenderer = gridVisualizer.gameObject.AddComponent<MeshRenderer>();
             Humans_OctaTree humans = Add<Humans_OctaTree>(Obj("Humans"));
+            humans.boxGrid = grid;
+            humans.HumanPrefab = Human("Human");
+            Add<InstancedAnimationManager>(Obj("InstancedAnimation"));
+            LivingIsland(db);
             FoliageController foliage = Add<FoliageController>(Obj("Foliage"));
 
             // Camera rig: the camera looks down at the island from above and behind.
@@ -187,6 +193,7 @@ namespace Example
             house.reactions.Add(new BuildingObject.BuildingReaction { reactObj = market, reactValue = 2 });
             well.reactions.Add(new BuildingObject.BuildingReaction { reactObj = farm, reactValue = -1 });
             farm.reactions.Add(new BuildingObject.BuildingReaction { reactObj = well, reactValue = -1 });
+            farm.BuildingPrefabs[0].AddComponent<BiomeTreeGenerationForBuilding>().TreePositions = new[] { new Vector3(-1f, 0f, 1.5f), new Vector3(1f, 0f, 1.5f) };
             market.MustBeRoadConnected = true;
             Core(market.BuildingPrefabs[0]);
             market.MaximumCountInOneGame = 3;
@@ -576,6 +583,46 @@ namespace Example
             return controller;
         }
 
+        // ---- The living island ----
+
+        /// <summary>A walker: instanced animations, and the states that the controller plays.</summary>
+        static GameObject Human(string name)
+        {
+            GameObject human = Prefab(name);
+            AnimationInstancing.AnimationInstancing instancing = human.AddComponent<AnimationInstancing.AnimationInstancing>();
+            instancing.prototype = human;
+            instancing.animationNames.AddRange(new[] { "Stand", "Walk", "Point", "PointRelease" });
+            AnimationInstancingController controller = human.AddComponent<AnimationInstancingController>();
+            foreach (AnimationInstancingController.AnimationState state in Enum.GetValues(typeof(AnimationInstancingController.AnimationState)))
+            {
+                controller.animationInfo.Add(new AnimationInstancingController.AnimationInfo { animationState = state, animationName = instancing.animationNames[(int)state] });
+            }
+            return human;
+        }
+
+        /// <summary>The fountain in the square, a sample figure with its tool, and an icon renderer for each card.</summary>
+        static void LivingIsland(Buildings_DB db)
+        {
+            FountainRotator fountain = Obj("Fountain").AddComponent<FountainRotator>();
+            fountain.ControlledObjects = new[] { Obj("Jet 1", fountain.transform).transform, Obj("Jet 2", fountain.transform).transform };
+            fountain.RotationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+
+            GameObject sample = Obj("SampleFigure");
+            sample.AddComponent<AnimationInstancing.AnimationInstancing>().animationNames.AddRange(new[] { "Idle", "Wave", "Work" });
+            GameObject tool = Obj("Tool", sample.transform);
+            tool.AddComponent<AnimationInstancing.AnimationInstancing>();
+            sample.AddComponent<AttachmentSample>().attachment = tool;
+
+            foreach (BuildingObject building in db.BuildableBuildings)
+            {
+                RenderIcon icon = Obj("IconRenderer").AddComponent<RenderIcon>();
+                icon.renderedObject = building;
+                Obj("IconCamera", icon.transform).AddComponent<Camera>();
+                // The editor renders the icon setup into the scene.
+                icon.UpdateData();
+            }
+        }
+
         // ---- Sounds: placeholder clips with a name and a length ----
 
         static InterfaceAudioItem Sound(string name)
@@ -696,6 +743,9 @@ namespace Example
             generator.testParent = Obj("Terrain").transform;
             generator.NormalBaseBlocks = new[] { Plateau() };
             generator.materialSkinsSystem = Add<MaterialSkinsSystem>(Obj("MaterialSkins"));
+            generator.materialSkinsSystem.HousesMaterials = colorizator.HousesMaterials;
+            generator.materialSkinsSystem.Skins.Add(new MaterialSkinsSystem.SkinItem { biome = Biome.green, Skin = new Texture2D(16, 16) { name = "GreenSkin" } });
+            generator.materialSkinsSystem.Skins.Add(new MaterialSkinsSystem.SkinItem { biome = Biome.lightSnow, Skin = new Texture2D(16, 16) { name = "SnowSkin" } });
             generator.SnowParent = Obj("Snow").transform;
             generator.RainParent = Obj("Rain").transform;
             generator.SandParent = Obj("Sand").transform;
@@ -704,11 +754,19 @@ namespace Example
             generator.TerrainSoundPrefab = SoundPrefab("WorldSound");
             generator.TerrainRoadsParent = Obj("TerrainRoads").transform;
             generator.WaterPlane = Obj("Water");
+            generator.WaterPlane.AddComponent<UnityStandardAssets.Water.WaterBase>().sharedMaterial = new Material(Shader.Find("Water"));
+            generator.WaterPlane.AddComponent<UnityStandardAssets.Water.GerstnerDisplace>();
             generator.WaterPlanePref = Prefab("WaterTile");
             generator.WaterPlanePref.AddComponent<MeshRenderer>();
             generator.FakeWaterPlane = Obj("FakeWater");
             generator.FakeWaterPlane.AddComponent<MeshRenderer>();
             generator.CloudsFx = Obj("CloudsFx");
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject cloud = Obj("Cloud " + i, generator.CloudsFx.transform);
+                cloud.transform.localPosition = new Vector3(i * 12f - 12f, 0f, i * 5f);
+                cloud.AddComponent<Clouds_AutoMover>().OffsetMinMax = new Vector2(1f, 3f);
+            }
             generator.ZeroLevelBox = Obj("ZeroLevelBox");
             generator.ZeroLevelBox.layer = LayerMask.NameToLayer("T_ZeroLevelOcean");
             generator.ZeroLevelBox.AddComponent<BoxCollider>();
@@ -723,6 +781,7 @@ namespace Example
             generator.screenClouds = clouds;
             generator.buildingBatcherInstance = batcher;
             generator.birdsSpawner = Birds();
+            generator.materialSkinsSystem.Water = generator.WaterPlane.GetComponent<UnityStandardAssets.Water.GerstnerDisplace>();
 
             generator.TreesPlanters.Add(Planter("Trees", Green, new Vector2(3f, 8f)));
             generator.TreesPlanters.Add(Planter("Pines", new[] { Biome.rocks, Biome.rocksWithSmallSnow, Biome.lightSnow, Biome.highSnow }, new Vector2(3f, 8f)));

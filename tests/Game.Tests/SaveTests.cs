@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using CompleteProject;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,23 @@ namespace Game.Tests
             return GameObject.Find("Roads").GetComponentsInChildren<LineRenderer>().Count(road => road.gameObject != BuildingPreview.instance.RoadPreview);
         }
 
+#pragma warning disable SYSLIB0011
+        static byte[] WithoutPeople(string folder)
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            MainGameDataController.LastGameData data;
+            using (FileStream file = File.OpenRead(Path.Combine(folder, "LastGameData.dat")))
+            {
+                data = (MainGameDataController.LastGameData)formatter.Deserialize(file);
+            }
+            Assert.NotNull(data.humansData);
+            data.humansData = null;
+            MemoryStream bytes = new MemoryStream();
+            formatter.Serialize(bytes, data);
+            return bytes.ToArray();
+        }
+#pragma warning restore SYSLIB0011
+
         [Fact]
         public void QuittingSavesAndTheNextStartContinues()
         {
@@ -31,6 +49,8 @@ namespace Game.Tests
             string buildings = Buildings();
             int free = Object.FindObjectOfType<BoxGrid>().data.LinearSize;
             Assert.Equal(1, Roads());
+            int walkers = GameObject.Find("Humans").transform.childCount;
+            Assert.True(walkers > 0);
 
             Run("quit\nclick QuitConfirmButton");
             Assert.True(Host.QuitRequested);
@@ -40,11 +60,13 @@ namespace Game.Tests
             Assert.Equal(buildings, Buildings());
             Assert.Equal(free, Object.FindObjectOfType<BoxGrid>().data.LinearSize);
             Assert.Equal(1, Roads());
+            Assert.Equal(walkers, GameObject.Find("Humans").transform.childCount);
 
-            // Every part gives back what it was given: saving again writes the same game data.
-            byte[] saved = File.ReadAllBytes(Path.Combine(folder, "LastGameData.dat"));
+            // Every part gives back what it was given: saving again writes the same game data, but
+            // for the people, who have walked on meanwhile.
+            byte[] saved = WithoutPeople(folder);
             MainGameDataController.instance.SaveData();
-            Assert.Equal(saved, File.ReadAllBytes(Path.Combine(folder, "LastGameData.dat")));
+            Assert.Equal(saved, WithoutPeople(folder));
         }
     }
 }
