@@ -7,5 +7,6 @@ public class subUI_ControlLastChild : MonoBehaviour
 {
     public void UpdateIndex()
     {
+        transform.SetAsLastSibling();
     }
 }
