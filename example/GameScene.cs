@@ -273,6 +273,8 @@ namespace Example
             settings.keyReceivingMode = mode;
             settings.CompletionRevard = reward;
             settings.IsCollectionIgnore = id == -32;
+            // Level 2 holds the buildings to their biomes and to the roads.
+            settings.IsBiomeLockedMode = settings.IsRoadLockedMode = id == 2;
             settings.Ww = ww;
             // Small shares of the island, so that a hand or two of buildings wins the keys.
             settings.Condition1 = 0.01f;

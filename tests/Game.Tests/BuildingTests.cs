@@ -106,5 +106,37 @@ namespace Game.Tests
                 Assert.Contains("ScoreText: 0", state);
             }
         }
+
+        [Fact]
+        public void BiomeAndRoadLocksTurnThePreviewRedAndTellWhy()
+        {
+            NewGameTests.Start();
+            LevelsDB.sMarkLevelReached(2);
+            MainGameDataController.sGoToIlandEvent(2);
+            Run("seconds 5");
+            UI_BuildingErrorInfo errors = UI_BuildingErrorInfo.instance;
+
+            // A farm on the rocks: not its biome.
+            string rocks = Run("click BuildingItem_Base (Farm)\naim -15 15\nframes 3\nstate");
+            Assert.False(PreviewIsGreen());
+            Assert.Contains("BuildingErrorPanel", rocks);
+            Assert.True(errors.BiomeAsterix.activeSelf);
+            Assert.DoesNotContain("BuildingErrorPanel", Run("aim 0 3\nframes 3\nstate"));
+            Assert.True(PreviewIsGreen());
+            Run("press RightMouse");
+
+            // The market must reach a road: alone on the island it cannot.
+            UI_BuildingPanelController.instance.PutCardIntoHand(BuildingObjectOf("Market"));
+            Run("click BuildingItem_Base (Market)\naim 3 3\nframes 3");
+            Assert.False(PreviewIsGreen());
+            Assert.True(errors.RoadConnectedAsterix.activeSelf);
+            Assert.False(errors.BiomeAsterix.activeSelf);
+
+            // Beside a house, a road reaches it.
+            Run("press RightMouse\nclick BuildingItem_Base (House)\naim 0 3\nframes 3\npress LeftMouse\nseconds 2\npress RightMouse\n"
+                + "click BuildingItem_Base (Market)\naim 3 3\nframes 3");
+            Assert.True(PreviewIsGreen());
+            Assert.False(errors.gameObject.activeSelf);
+        }
     }
 }
