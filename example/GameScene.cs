@@ -858,6 +858,8 @@ namespace Example
             GameObject bird = Prefab("Bird");
             GameObject body = Obj("Body", bird.transform);
             body.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Bird"));
+            body.AddComponent<Animator>();
+            body.AddComponent<Birds_RunTimeOffset>();
             bird.AddComponent<global::Birds>();
             typeof(BirdsSpawner).GetField("BirdPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(spawner, new[] { bird });
             return spawner;

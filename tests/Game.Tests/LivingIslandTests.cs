@@ -27,6 +27,12 @@ namespace Game.Tests
             Vector3 flying = birds[0].transform.position;
             Run("frames 5");
             Assert.NotEqual(flying, birds[0].transform.position);
+            Assert.Equal("Fluing", birds[0].GetComponentInChildren<Animator>().currentState);
+            // A bird that has left the island's bounds fades out and goes.
+            Birds lost = birds[0];
+            lost.transform.position = spawner.WorldBounds.center + new Vector3(500f, 0f, 0f);
+            Run("seconds 12");
+            Assert.True(lost == null);
             Assert.NotEqual(cloud, Children("CloudsFx")[0].localPosition);
             Assert.NotEqual(jet, Children("Fountain")[0].localRotation);
 
