@@ -100,7 +100,7 @@ namespace Example
             subUI_LeftPanel_NextIlandProgress boatButton = boat.AddComponent<subUI_LeftPanel_NextIlandProgress>();
             UI_LeftPanel_NextIlandProgress boatHint = BoatHint();
             ScreenClouds clouds = Ui("ScreenClouds", canvas).AddComponent<ScreenClouds>();
-            clouds.AdditionalBgPanel = Ui("CloudsBackground", clouds.transform).AddComponent<Image>();
+            ScreenCloudsSetup(clouds);
             KeysCollector keys = Add<KeysCollector>(Obj("Keys"));
             keys.BoatButton = boat.transform;
             keys.KeysCounterText = Text("KeysCounter", canvas);
@@ -586,6 +586,31 @@ namespace Example
         }
 
         // ---- The living island ----
+
+        /// <summary>The clouds that cover the screen while an island loads, laid out as the editor would.</summary>
+        static void ScreenCloudsSetup(ScreenClouds clouds)
+        {
+            clouds.GetComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
+            clouds.AdditionalBgPanel = Ui("CloudsBackground", clouds.transform).AddComponent<Image>();
+            GameObject cloud = Host.MakePrefab(new GameObject("ScreenCloud", typeof(RectTransform)));
+            cloud.AddComponent<Image>();
+            clouds.CloudsPrefabs = new[] { cloud };
+            clouds.RndCount = 5;
+            AnimationCurve rise = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+            AnimationCurve fall = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+            AnimationCurve same = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
+            clouds.AInAnimation = clouds.AdditionalAInAnimation = rise;
+            clouds.AOutAnimation = clouds.AdditionalAOutAnimation = fall;
+            clouds.SizeInAnimation = clouds.SizeOutAnimation = clouds.PosInAnimation = clouds.PosOutAnimation = same;
+            clouds.GenerateClouds();
+            clouds.GenerateVirtualClouds();
+            // Each cloud comes in from three times as far out.
+            for (int i = 0; i < clouds.VirtualCloud.Count; i++)
+            {
+                clouds.VirtualCloud[i].transform.position = clouds.VirtualCloudBase[i].transform.position * 3f;
+            }
+            clouds.InitImages();
+        }
 
         /// <summary>A walker: instanced animations, and the states that the controller plays.</summary>
         static GameObject Human(string name)

@@ -36,6 +36,11 @@ namespace Game.Tests
             Assert.NotEqual(cloud, Children("CloudsFx")[0].localPosition);
             Assert.NotEqual(jet, Children("Fountain")[0].localRotation);
 
+            // The clouds that covered the loading have gone.
+            ScreenClouds screenClouds = Object.FindObjectOfType<ScreenClouds>();
+            Assert.False(screenClouds.isInCloudsState);
+            Assert.False(screenClouds.AdditionalBgPanel.enabled);
+
             GroundColorizator colorizator = Object.FindObjectOfType<GroundColorizator>();
             Assert.Equal(12, colorizator.GroundMaterial.GetColorArray("_ColorsArray").Length);
             // Each card's icon was rendered into its texture, then the renderer went off.
