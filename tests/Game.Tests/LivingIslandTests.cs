@@ -43,6 +43,11 @@ namespace Game.Tests
 
             GroundColorizator colorizator = Object.FindObjectOfType<GroundColorizator>();
             Assert.Equal(12, colorizator.GroundMaterial.GetColorArray("_ColorsArray").Length);
+            // The sample figure plays an animation with its tool in hand; the sea of a green island moves.
+            AnimationInstancing.AnimationInstancing figure = GameObject.Find("SampleFigure").GetComponent<AnimationInstancing.AnimationInstancing>();
+            Assert.True(figure.GetCurrentAnimationIndex() >= 0);
+            Assert.Equal("ik_hand_r", Assert.Single(figure.attachedBones));
+            Assert.Equal(1f, GameObject.Find("Water").GetComponent<UnityStandardAssets.Water.WaterBase>().sharedMaterial.GetFloat("_WavesSpeedModifier"));
             // Each card's icon was rendered into its texture, then the renderer went off.
             Assert.DoesNotContain(Object.FindObjectsOfType<RenderIcon>(), icon => icon.isActiveAndEnabled);
         }
