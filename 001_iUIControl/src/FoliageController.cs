@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The island's plants: removes those a building overlaps.
+/// The island's plants: puts them where the planters chose, and removes those a building overlaps.
 /// </summary>
 public class FoliageController : MonoBehaviour
 {

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Plants one kind of plant or stone at the targets it is given, keeping clear of its neighbours'
-/// plants.
+/// Chooses where one kind of plant or stone goes among the targets it is given, keeping clear of
+/// its neighbours' plants; FoliageController puts the plants there.
 /// </summary>
 public class Terrain_planting : MonoBehaviour
 {
