@@ -671,14 +671,11 @@ namespace Example
             music.AddComponent<Main_PlayList_Player>().Main_PlayList = main;
 
             GameObject boss = Obj("BossZone");
-            boss.transform.position = new Vector3(200f, 0f, 200f);
+            // Over the island's south-west, inside the camera's bounds, away from the start.
+            boss.transform.position = new Vector3(-15f, 0f, -15f);
             PlayBossMusicController bossMusic = boss.AddComponent<PlayBossMusicController>();
             bossMusic.Target = rig;
             bossMusic.BossMusic = AudioClip.Create("BossTheme", 44100 * 40, 2, 44100, false);
-
-            GameObject theme = Obj("MainThemeZone");
-            theme.SetActive(false);
-            theme.AddComponent<PlayMainThemeMusicController>().MainThemeSound = AudioClip.Create("MainTheme", 44100 * 40, 2, 44100, false);
         }
 
         static void InterfaceAudio(Statistics statistics)
@@ -881,7 +878,7 @@ namespace Example
             spawner.EaseOut = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
             spawner.EaseTime = 1f;
             GameObject bird = Prefab("Bird");
-            GameObject body = Obj("Body", bird.transform);
+            GameObject body = Obj("BirdBody", bird.transform);
             body.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Bird"));
             body.AddComponent<Animator>();
             body.AddComponent<Birds_RunTimeOffset>();

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using CompleteProject;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -47,6 +48,24 @@ namespace Example
                     Host.Press(words);
                     Frames(2);
                     break;
+                case "axis":
+                    // Held for FRAMES frames (one by default), then let go for one.
+                    Hold(words.Length > 2 ? int.Parse(words[2]) : 1, frame => Host.SetAxis(words[0], Number(words[1])));
+                    break;
+                case "drag":
+                    // Camera_Rotation held while the mouse moves by (DX, DY) over FRAMES frames.
+                    Vector3 from = Input.mousePosition;
+                    Vector3 by = new Vector3(Number(words[0]), Number(words[1]), 0f);
+                    int count = words.Length > 2 ? int.Parse(words[2]) : 1;
+                    Hold(count, frame =>
+                    {
+                        Host.Press(GlobalConst.Camera_Rotation);
+                        Host.SetMouse(from + by * ((frame + 1f) / count));
+                    });
+                    break;
+                case "look":
+                    output.Write(Look(rest));
+                    break;
                 case "click":
                 case "enter":
                 case "exit":
@@ -76,6 +95,16 @@ namespace Example
             {
                 Host.Step(FrameTime);
             }
+        }
+
+        static void Hold(int count, Action<int> eachFrame)
+        {
+            for (int i = 0; i < count && !Host.QuitRequested; i++)
+            {
+                eachFrame(i);
+                Host.Step(FrameTime);
+            }
+            Frames(1);
         }
 
         static float Number(string text)
@@ -155,7 +184,8 @@ namespace Example
             target.GetComponent<Slider>().value = Number(value);
         }
 
-        /// <summary>The screen: each active text and slider, then the active panels, then what plays.</summary>
+        /// <summary>The screen: each active text, slider and toggle, then the active panels, then what
+        /// plays and the one-shot sounds played since the last time.</summary>
         public static string State()
         {
             List<KeyValuePair<Transform, string>> items = new List<KeyValuePair<Transform, string>>();
@@ -168,6 +198,7 @@ namespace Example
                 }
                 TMP_Text text = go.GetComponent<TMP_Text>();
                 Slider slider = go.GetComponent<Slider>();
+                Toggle toggle = go.GetComponent<Toggle>();
                 if (text != null && text.enabled && text.text.Length > 0)
                 {
                     items.Add(new KeyValuePair<Transform, string>(go.transform, Regex.Replace(text.text, "<[^>]*>", string.Empty)));
@@ -175,6 +206,10 @@ namespace Example
                 else if (slider != null)
                 {
                     items.Add(new KeyValuePair<Transform, string>(go.transform, slider.value.ToString("0.00", CultureInfo.InvariantCulture)));
+                }
+                else if (toggle != null)
+                {
+                    items.Add(new KeyValuePair<Transform, string>(go.transform, toggle.isOn ? "on" : "off"));
                 }
                 if (go.name.EndsWith("Panel"))
                 {
@@ -194,6 +229,28 @@ namespace Example
                 {
                     output.WriteLine(string.Format(CultureInfo.InvariantCulture, "playing: {0} volume {1:0.00}{2}", source.clip.name, source.volume, source.loop ? " loop" : string.Empty));
                 }
+            }
+            if (Host.OneShots.Count > 0)
+            {
+                output.WriteLine("played: " + string.Join(", ", Host.OneShots.Select(clip => clip.name)));
+                Host.OneShots.Clear();
+            }
+            return output.ToString();
+        }
+
+        /// <summary>The world: each active object whose name starts with the prefix, with its
+        /// position and the animation that it plays.</summary>
+        static string Look(string prefix)
+        {
+            StringWriter output = new StringWriter();
+            foreach (GameObject go in Host.LiveGameObjects().Where(go => go.activeInHierarchy && go.name.StartsWith(prefix)))
+            {
+                Vector3 p = go.transform.position;
+                Animator animator = go.GetComponent<Animator>();
+                AnimationInstancing.AnimationInstancing instancing = go.GetComponent<AnimationInstancing.AnimationInstancing>();
+                string animation = animator != null ? animator.currentState
+                    : instancing != null && instancing.GetCurrentAnimationIndex() >= 0 ? instancing.animationNames[instancing.GetCurrentAnimationIndex()] : null;
+                output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.0}, {2:0.0}, {3:0.0}){4}", go.name, p.x, p.y, p.z, animation != null ? " " + animation : string.Empty));
             }
             return output.ToString();
         }

@@ -24,6 +24,11 @@ public class CentralInput : MonoBehaviour
         instance.InGameInputLocked = state;
     }
 
+    public static bool sIsInGameInputLocked()
+    {
+        return instance != null && instance.InGameInputLocked;
+    }
+
     public static void LockESCInput(bool state)
     {
         if (instance == null) return;

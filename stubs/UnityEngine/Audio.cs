@@ -180,6 +180,7 @@ namespace UnityEngine
             }
             m_LastOneShot = clip;
             m_LastOneShotVolume = volumeScale;
+            Host.OneShots.Add(clip);
         }
 
         float Speed()

@@ -18,6 +18,9 @@ namespace UnityEngine
         static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
         static readonly Dictionary<Component, long> sequence = new Dictionary<Component, long>(ReferenceEqualityComparer.Instance);
         static long nextSequence;
+
+        /// <summary>The clips given to PlayOneShot since the host last cleared this list.</summary>
+        public static readonly List<AudioClip> OneShots = new List<AudioClip>();
         static int deferDepth;
 
         /// <summary>Builds a scene: the objects made inside get Awake/OnEnable, in execution order, once
@@ -94,6 +97,12 @@ namespace UnityEngine
             Input.hostHeld.UnionWith(names);
         }
 
+        /// <summary>Sets the axis of that name during the next frame.</summary>
+        public static void SetAxis(string name, float value)
+        {
+            Input.hostAxes[name] = value;
+        }
+
         public static void SetScreenSize(int width, int height)
         {
             Screen.SetResolution(width, height, false);
@@ -127,6 +136,7 @@ namespace UnityEngine
             coroutines.Clear();
             destroyQueue.Clear();
             sequence.Clear();
+            OneShots.Clear();
             deferDepth = 0;
             Time.Reset();
             Input.Reset();

@@ -1,5 +1,6 @@
 // Plain stand-in for the Unity engine (not rebuilt here): input as the host sets it each frame.
-// Buttons and keys are held by name (the game's input names, or KeyCode names).
+// Buttons and keys are held by name (the game's input names, or KeyCode names); axes are set by name,
+// "Mouse X"/"Mouse Y" being the mouse's movement since the last frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,6 +20,8 @@ namespace UnityEngine
     {
         internal static Vector3 hostMouse;
         internal static readonly HashSet<string> hostHeld = new HashSet<string>();
+        internal static readonly Dictionary<string, float> hostAxes = new Dictionary<string, float>();
+        static Dictionary<string, float> axes = new Dictionary<string, float>();
         static HashSet<string> held = new HashSet<string>();
         static HashSet<string> previous = new HashSet<string>();
 
@@ -29,6 +32,10 @@ namespace UnityEngine
             previous = held;
             held = new HashSet<string>(hostHeld);
             hostHeld.Clear();
+            axes = new Dictionary<string, float>(hostAxes);
+            hostAxes.Clear();
+            axes["Mouse X"] = hostMouse.x - mousePosition.x;
+            axes["Mouse Y"] = hostMouse.y - mousePosition.y;
             mousePosition = hostMouse;
         }
 
@@ -37,6 +44,8 @@ namespace UnityEngine
             hostHeld.Clear();
             held.Clear();
             previous.Clear();
+            hostAxes.Clear();
+            axes.Clear();
             hostMouse = Vector3.zero;
             mousePosition = Vector3.zero;
         }
@@ -44,6 +53,11 @@ namespace UnityEngine
         public static bool GetButton(string buttonName)
         {
             return held.Contains(buttonName);
+        }
+
+        public static float GetAxis(string axisName)
+        {
+            return axes.TryGetValue(axisName, out float value) ? value : 0f;
         }
 
         public static bool GetButtonDown(string buttonName)

@@ -19,17 +19,12 @@ namespace Game.Tests
             Run("seconds 20");
             Assert.Equal("Song2", player.curAudio.clip.name);
 
-            // The camera comes near the boss: the song fades out and the boss theme loops.
-            GameObject rig = GameObject.Find("CameraRig");
-            Vector3 home = rig.transform.position;
-            rig.transform.position = GameObject.Find("BossZone").transform.position;
-            Run("seconds 3");
-            Assert.Equal("BossTheme", player.curAudio.clip.name);
+            // The camera is panned to the boss: the song fades out and the boss theme loops.
+            Run("axis Horizontal -1 15\naxis Vertical -1 15\nseconds 3");
+            Assert.Contains("playing: BossTheme volume 1.00 loop", Run("state"));
             Assert.True(player.curAudio.loop && player.curAudio.isPlaying);
-            Assert.Equal(1f, player.curAudio.volume, 3);
 
-            rig.transform.position = home;
-            Run("seconds 3");
+            Run("axis Horizontal 1 15\naxis Vertical 1 15\nseconds 3");
             Assert.Equal("Song2", player.curAudio.clip.name);
             Assert.True(player.curAudio.isPlaying);
             Assert.Equal(1f, player.curAudio.volume, 3);

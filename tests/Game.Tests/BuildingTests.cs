@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using CompleteProject;
 using Example;
 using UnityEngine;
@@ -18,6 +19,12 @@ namespace Game.Tests
                 Script.Execute(line, output);
             }
             return output.ToString();
+        }
+
+        /// <summary>The screen after the commands, without the one-shot sounds that they played.</summary>
+        public static string Screen(string commands)
+        {
+            return Regex.Replace(Run(commands), "played: .*\n", string.Empty);
         }
 
         static bool PreviewIsGreen()

@@ -40,12 +40,12 @@ namespace Game.Tests
         {
             NewGameTests.Start();
             BoxGrid grid = Object.FindObjectOfType<BoxGrid>();
-            string afterHouse = Run("click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse\nseconds 3\npress RightMouse\nstate");
+            string afterHouse = Screen("click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse\nseconds 3\npress RightMouse\nstate");
             int freeAfterHouse = grid.data.LinearSize;
             string placed = Run("click BuildingItem_Base (Farm)\naim -1 5\nframes 3\npress LeftMouse\nseconds 3\nstate");
             Assert.Contains("ScoreText: 7", placed);
 
-            string undone = Run("press Control Z\nframes 2\nstate");
+            string undone = Screen("press Control Z\nframes 2\nstate");
             Assert.Equal(afterHouse, undone);
             Assert.Equal(freeAfterHouse, grid.data.LinearSize);
             Assert.DoesNotContain(GameObject.Find("Roads").GetComponentsInChildren<LineRenderer>(), road => road.gameObject != BuildingPreview.instance.RoadPreview);

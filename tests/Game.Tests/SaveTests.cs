@@ -44,7 +44,7 @@ namespace Game.Tests
         {
             string folder = Directory.CreateTempSubdirectory().FullName;
             NewGameTests.Start(folder);
-            string before = Run("click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse\nseconds 3\n"
+            string before = Screen("click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse\nseconds 3\n"
                 + "click BuildingItem_Base (Farm)\naim -1 5\nframes 3\npress LeftMouse\nseconds 3\nstate");
             string buildings = Buildings();
             int free = Object.FindObjectOfType<BoxGrid>().data.LinearSize;
