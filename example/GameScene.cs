@@ -8,6 +8,7 @@ using CompleteProject;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Biome = GroundColorizator.BiomeDataItem.BiomeData;
 
@@ -458,10 +459,13 @@ namespace Example
             MenuButton("PrevLangButton", language.transform, language.PrevLang);
             MenuButton("NextLangButton", language.transform, language.NextLang);
             language.ConfirmButton = MenuButton("ConfirmLangButton", language.transform, language.AssignLang).GetComponent<Button>();
+            EventTrigger.Entry hover = new EventTrigger.Entry();
+            hover.callback.AddListener(data => language.TryPlaySound());
+            language.ConfirmButton.gameObject.AddComponent<EventTrigger>().triggers.Add(hover);
 
-            OptionSlider("SfxVolumeSlider", panel.transform).onValueChanged.AddListener(MainGameDataController.sSetSfxVolume);
-            OptionSlider("AmbientVolumeSlider", panel.transform).onValueChanged.AddListener(MainGameDataController.sSetAmbientVolume);
-            OptionSlider("MusicVolumeSlider", panel.transform).onValueChanged.AddListener(MainGameDataController.sSetMusicVolume);
+            OptionSlider("SfxVolumeSlider", panel.transform).gameObject.AddComponent<iUI_Control.iUI_Control_Volume>().Channel = iUI_Control.iUI_Control_Volume.VolumeChannel.Sfx;
+            OptionSlider("AmbientVolumeSlider", panel.transform).gameObject.AddComponent<iUI_Control.iUI_Control_Volume>().Channel = iUI_Control.iUI_Control_Volume.VolumeChannel.Ambient;
+            OptionSlider("MusicVolumeSlider", panel.transform).gameObject.AddComponent<iUI_Control.iUI_Control_Volume>().Channel = iUI_Control.iUI_Control_Volume.VolumeChannel.Music;
             OptionToggle("CursorLockToggle", panel.transform).gameObject.AddComponent<iUI_Control.iUI_Control_LockCursorMode>();
             OptionToggle("ScreenShakeToggle", panel.transform).gameObject.AddComponent<iUI_Control.iUI_Control_ScreenShake>();
             Slider reaction = OptionSlider("PreviewReactionSlider", panel.transform);

@@ -29,7 +29,7 @@ namespace Game.Tests
                 NewGameTests.Start(folder);
                 Assert.True(ScreenshakeManager.sGetNoShakeMode());
                 string russian = Run("press Escape\nclick OptionsButton\nframes 2\nclick NextLangButton\nclick ConfirmLangButton\n"
-                    + "set SfxVolumeSlider 0.1\nset CursorLockToggle on\nset ScreenShakeToggle off\nset PreviewReactionSlider 0.1\nset LandscapeToggle off\n"
+                    + "set SfxVolumeSlider 0.1\nset MusicVolumeSlider 0.5\nset CursorLockToggle on\nset ScreenShakeToggle off\nset PreviewReactionSlider 0.1\nset LandscapeToggle off\n"
                     + "enter BuildingItem_Base (House)\nstate");
                 Assert.Contains("IlandSeedText: Сид острова: 1001", russian);
                 Assert.Contains("BuildingName: Дом", russian);
@@ -40,6 +40,8 @@ namespace Game.Tests
                 Run("quit\nclick QuitConfirmButton");
                 Assert.Contains("IlandSeedText: Сид острова: 1001", NewGameTests.Start(folder));
                 AssertApplied();
+                string options = Run("press Escape\nclick OptionsButton\nframes 2\nstate");
+                Assert.Contains("SfxVolumeSlider: 0.10\nAmbientVolumeSlider: 1.00\nMusicVolumeSlider: 0.50\nCursorLockToggle: on\nScreenShakeToggle: off", options);
             }
             finally
             {
