@@ -45,8 +45,7 @@ namespace Example
                     break;
                 case "press":
                     // Held for one frame, then let go for one.
-                    Host.Press(words);
-                    Frames(2);
+                    Hold(1, frame => Host.Press(words));
                     break;
                 case "axis":
                     // Held for FRAMES frames (one by default), then let go for one.

@@ -18,10 +18,10 @@ namespace UnityEngine
         static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
         static readonly Dictionary<Component, long> sequence = new Dictionary<Component, long>(ReferenceEqualityComparer.Instance);
         static long nextSequence;
+        static int deferDepth;
 
         /// <summary>The clips given to PlayOneShot since the host last cleared this list.</summary>
         public static readonly List<AudioClip> OneShots = new List<AudioClip>();
-        static int deferDepth;
 
         /// <summary>Builds a scene: the objects made inside get Awake/OnEnable, in execution order, once
         /// it is complete; then the [RuntimeInitializeOnLoadMethod] methods run.</summary>
