@@ -33,8 +33,9 @@ public class UI_BuildingPanelController : MonoBehaviour
             Count = 0;
             buildingObject = _buildingObejct;
             ControlledObject = _ControlledObject;
-            // The cloned template must contain a UI_BuildingButton, or this call fails.
-            buildingButton = _ControlledObject.GetComponentInChildren<UI_BuildingButton>();
+            // The cloned template must contain a UI_BuildingButton, or this call fails. The clone
+            // is still inactive here, so the search includes inactive objects.
+            buildingButton = _ControlledObject.GetComponentInChildren<UI_BuildingButton>(true);
             buildingButton.SetBuilding(_buildingObejct);
         }
         public void DecCount()

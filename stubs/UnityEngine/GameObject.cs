@@ -180,16 +180,17 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        /// <summary>The object it is called on is always searched; inactive children only when asked.</summary>
+        /// <summary>As Unity does: objects inactive in the hierarchy, this one too, only when asked.</summary>
         static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
         {
+            if (!includeInactive && !go.activeInHierarchy)
+            {
+                return;
+            }
             list.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.tr.children)
             {
-                if (includeInactive || child.gameObject.activeSelf)
-                {
-                    Collect(child.gameObject, includeInactive, list);
-                }
+                Collect(child.gameObject, includeInactive, list);
             }
         }
 
