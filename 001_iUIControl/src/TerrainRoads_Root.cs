@@ -311,9 +311,9 @@ public class TerrainRoads_Root : MonoBehaviour
     public Serialization_TerrainRoads_Root SerializeData()
     {
         Serialization_TerrainRoads_Root saveFile = new Serialization_TerrainRoads_Root();
-        // Nulled slots are removed before saving, so positions after them shift down.
-        RoadFullDataStorage.RemoveAll(item => item == null);
-        saveFile.RoadsData = RoadFullDataStorage.ToArray();
+        // Nulled slots are left out of the save. The live list keeps them, so the recorded undo
+        // indexes still point at their roads.
+        saveFile.RoadsData = RoadFullDataStorage.FindAll(item => item != null).ToArray();
         return saveFile;
     }
 

@@ -68,5 +68,18 @@ namespace Game.Tests
             MainGameDataController.instance.SaveData();
             Assert.Equal(saved, WithoutPeople(folder));
         }
+
+        [Fact]
+        public void ASaveKeepsTheUndoOfARoadBuiltBeforeIt()
+        {
+            NewGameTests.Start();
+            const string Farm = "click BuildingItem_Base (Farm)\naim -1 5\nframes 3\npress LeftMouse\nseconds 3\n";
+            Run("click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse\nseconds 3\n" + Farm + "press Control Z\nframes 2\n" + Farm + "press RightMouse");
+            MainGameDataController.instance.SaveData();
+            Run("press Control Z\nframes 2");
+            Assert.Equal(0, Roads());
+            Assert.Single(InstantiatedBuildingsRootNode.Root().GetComponentsInChildren<BuildingHandlerPoint>());
+            Assert.Empty(TerrainRoads_Root.instance.SerializeData().RoadsData);
+        }
     }
 }
