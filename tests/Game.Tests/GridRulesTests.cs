@@ -34,6 +34,11 @@ namespace Game.Tests
             }
             Assert.Equal(12, grid.data.LinearSize);
             Assert.Equal(12, grid.data.FullLinearSize);
+
+            // Rebuilt at its stored size, it keeps that size.
+            grid.sLoadTest();
+            Assert.Equal(6, grid.data.Width);
+            Assert.Equal(4, grid.data.Height);
         }
 
         [Fact]

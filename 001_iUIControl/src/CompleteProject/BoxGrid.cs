@@ -819,11 +819,12 @@ namespace CompleteProject
         }
 
         /// <summary>
-        /// InitGrid adds one and rounds up to even, so a stored Width of 10 is rebuilt as 12.
+        /// InitGrid adds one and rounds up to even, so the stored size less one rebuilds a grid
+        /// of the same size: a stored Width of 10 stays 10.
         /// </summary>
         public void sLoadTest()
         {
-            InitGrid(data.Width, data.Height);
+            InitGrid(data.Width - 1, data.Height - 1);
 
             Statistics.RegisterGrid(this);
         }
