@@ -103,7 +103,7 @@ public class BirdsSpawner : MonoBehaviour
         };
 
         // Need to be visible avoiding other relevant objects
-        bResult = (!Physics.SphereCast(resRay, 10f, out outRayCast, GlobalConst.GetVirtualFloorObjectsLayer_MASK()));
+        bResult = (!Physics.SphereCast(resRay, 10f, out outRayCast, 50f, GlobalConst.GetVirtualFloorObjectsLayer_MASK()));
 
         return bResult;
     }

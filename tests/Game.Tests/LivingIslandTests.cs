@@ -53,6 +53,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnlyTheGroundAndTheSeaKeepBirdsFromTheirWay()
+        {
+            NewGameTests.Start();
+            BirdsSpawner spawner = Object.FindObjectOfType<BirdsSpawner>();
+            spawner.ClearAllChilds();
+            // A building as tall as the sky across the island: in the way of every bird, but on
+            // the buildings' layer.
+            GameObject tower = new GameObject("Tower");
+            tower.layer = LayerMask.NameToLayer("T_Buildings");
+            tower.transform.position = spawner.WorldBounds.center;
+            tower.AddComponent<BoxCollider>().size = spawner.WorldBounds.size - new Vector3(25f, -1000f, 25f);
+            Run("seconds 25");
+            Assert.NotEmpty(spawner.GetComponentsInChildren<Birds>());
+        }
+
+        [Fact]
         public void WalkersFollowTheRoadAndPointAtThePreview()
         {
             NewGameTests.Start();
