@@ -119,7 +119,8 @@ namespace UnityEngine
             get { return Application.quitting; }
         }
 
-        /// <summary>Destroys everything, so singletons compare equal to null again.</summary>
+        /// <summary>Destroys everything, so singletons compare equal to null again; time, the random
+        /// generator and input start as at a new start.</summary>
         public static void Reset()
         {
             foreach (GameObject go in objects)
@@ -139,6 +140,7 @@ namespace UnityEngine
             OneShots.Clear();
             deferDepth = 0;
             Time.Reset();
+            Random.Reset();
             Input.Reset();
             Application.Reset();
         }

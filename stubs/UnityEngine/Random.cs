@@ -38,6 +38,12 @@ namespace UnityEngine
             s_State = Seeded(seed);
         }
 
+        // The state that a new start begins with.
+        internal static void Reset()
+        {
+            s_State = Seeded(0);
+        }
+
         static uint Next()
         {
             uint t = s_State.s0 ^ (s_State.s0 << 11);
