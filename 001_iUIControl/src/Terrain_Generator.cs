@@ -201,7 +201,7 @@ public class Terrain_Generator : MonoBehaviour
         terrainSeed = randomSeed;
 
         // internal settins
-        int TragetPrefabsLenForRND = targetBlocksStyle.Length - 1;
+        int TragetPrefabsLenForRND = targetBlocksStyle.Length;
 
         // base pro Vector
         baseTerrainVector.y = heightManager.GetRandomAboveWaterBiomeHeight();
@@ -219,7 +219,7 @@ public class Terrain_Generator : MonoBehaviour
         {
              baseTerrainVector = GenerateTerrainPlateau(parent, baseTerrainVector, int.MinValue, FirslIlandMinMax, heightManager, targetBlocksStyle, TragetPrefabsLenForRND, out GameObject GO, out Vector3 ScaleForPlateau, out Terrain_GeneratorHandle TGH, TraceRayLayerMask);
 
-            terrainItems.Add(new TerrainGeneratorItem(GO, baseTerrainVector, new Vector2(ScaleForPlateau.x, ScaleForPlateau.z), TGH, 6));
+            terrainItems.Add(new TerrainGeneratorItem(GO, baseTerrainVector, new Vector2(ScaleForPlateau.x, ScaleForPlateau.y), TGH, 6));
 
             // Kept as a reference rather than an index, because GeneratePlants later shuffles
             // terrainItems. The camera and the fake water are anchored to this plateau.
@@ -305,7 +305,7 @@ public class Terrain_Generator : MonoBehaviour
 
                         baseTerrainVector = GenerateTerrainPlateau(parent, baseTerrainVector, generatorItem.generatorHandle.BiomeIndex, MinMax, heightManager, targetBlocksStyle, TragetPrefabsLenForRND, out GameObject GO, out Vector3 ScaleForPlateau, out Terrain_GeneratorHandle TGH, TraceRayLayerMask);
 
-                        terrainItems.Add(new TerrainGeneratorItem(GO, baseTerrainVector, new Vector2(ScaleForPlateau.x, ScaleForPlateau.z), TGH, 6));
+                        terrainItems.Add(new TerrainGeneratorItem(GO, baseTerrainVector, new Vector2(ScaleForPlateau.x, ScaleForPlateau.y), TGH, 6));
 
                         SubIlansCount++;
 

@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.Equal(BuildingObjectOf("House").GridData.GetRotatedData(rotation + 1).greedUseData, p.currentGridData.greedUseData);
 
             // Over the sea.
-            Run("aim -22 -20\nframes 3");
+            Run("aim -22 30\nframes 3");
             Assert.False(PreviewIsGreen());
         }
 

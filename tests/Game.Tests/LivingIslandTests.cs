@@ -97,7 +97,7 @@ namespace Game.Tests
         public void AFarmGetsTreesOfItsPlaceAndACoreInReachFiresItsLightning()
         {
             NewGameTests.Start();
-            Run("click BuildingItem_Base (Farm)\naim 12 -3\nframes 3\npress LeftMouse\nseconds 2");
+            Run("click BuildingItem_Base (Farm)\naim 21 -5\nframes 3\npress LeftMouse\nseconds 2");
             BuildingHandlerPoint farm = InstantiatedBuildingsRootNode.Root().GetComponentInChildren<BuildingHandlerPoint>();
             Assert.Equal(2, farm.transform.Cast<Transform>().Count(t => t.name.StartsWith("TreesItem")));
 

@@ -41,6 +41,9 @@ namespace Game.Tests
             Assert.All(hand, line => Assert.Matches(@"\((House|Farm|Well)\)", line));
             Assert.True(GameObject.Find("Terrain").transform.childCount > 1);
             Assert.True(Object.FindObjectOfType<BoxGrid>().data.LinearSize > 100);
+            // A plateau's size is its footprint: local x and y, as its height runs along local z.
+            Assert.All(Object.FindObjectOfType<Terrain_Generator>().terrainItems,
+                item => Assert.Equal(new Vector2(item.gameObject.transform.localScale.x, item.gameObject.transform.localScale.y), item.Size));
         }
 
         [Fact]
@@ -51,6 +54,21 @@ namespace Game.Tests
             Start();
             Assert.Equal(first, Island());
             Assert.Contains("|(", first);
+        }
+
+        [Fact]
+        public void EachBlockOfTheStyleTakesItsTurnInTheIsland()
+        {
+            Start();
+            Terrain_Generator generator = Object.FindObjectOfType<Terrain_Generator>();
+            GameObject second = Host.MakePrefab(Object.Instantiate(generator.NormalBaseBlocks[0]));
+            second.name = "SecondPlateau";
+            generator.NormalBaseBlocks = new[] { generator.NormalBaseBlocks[0], second };
+            MainGameDataController.sGoToIlandEvent(1);
+            Script.Execute("seconds 5", TextWriter.Null);
+            string[] blocks = GameObject.Find("Terrain").transform.Cast<Transform>().Select(t => t.name).ToArray();
+            Assert.Contains("Plateau(Clone)", blocks);
+            Assert.Contains("SecondPlateau(Clone)", blocks);
         }
     }
 }
