@@ -605,7 +605,8 @@ namespace Example
             AnimationCurve same = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
             clouds.AInAnimation = clouds.AdditionalAInAnimation = rise;
             clouds.AOutAnimation = clouds.AdditionalAOutAnimation = fall;
-            clouds.SizeInAnimation = clouds.SizeOutAnimation = clouds.PosInAnimation = clouds.PosOutAnimation = same;
+            clouds.SizeInAnimation = clouds.SizeOutAnimation = same;
+            clouds.PosInAnimation = clouds.PosOutAnimation = rise;
             clouds.GenerateClouds();
             clouds.GenerateVirtualClouds();
             // Each cloud comes in from three times as far out.

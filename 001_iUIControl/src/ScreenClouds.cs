@@ -36,9 +36,12 @@ public class ScreenClouds : MonoBehaviour
     public float EaseOutTime = 2.5f;
 
     /// <summary>
-    /// Changes only when a transition coroutine finishes, not when it starts.
+    /// Turns true only when an ease-in coroutine finishes; an ease-out clears it as it starts.
     /// </summary>
     [ReadOnly] public bool isInCloudsState = true;
+    // The state that the last request heads for, so a request against a running transition
+    // turns it round.
+    bool isCloudsRequested = true;
 
     public void GenerateClouds()
     {
@@ -120,14 +123,14 @@ public class ScreenClouds : MonoBehaviour
 
     public void EaseIn()
     {
-        if (isInCloudsState)
+        if (isCloudsRequested)
         {
             return;
         }
+        isCloudsRequested = true;
 
         // Stops an unfinished transition in the other direction so two coroutines never write the
-        // same transforms. The flag flips only at the end, so a repeat call mid-transition
-        // restarts it.
+        // same transforms. A repeat call mid-transition is ignored.
         StopAllCoroutines();
 
         InitImages();
@@ -166,7 +169,7 @@ public class ScreenClouds : MonoBehaviour
             for (int i = 0; i < Clouds.Count; i++)
             {
                 Clouds[i].transform.localScale = ScaleVector3;
-                Clouds[i].transform.position = Vector3.Lerp(VirtualCloud[i].transform.position, VirtualCloudBase[i].transform.position, TimeCoeff);
+                Clouds[i].transform.position = Vector3.Lerp(VirtualCloud[i].transform.position, VirtualCloudBase[i].transform.position, PosOut);
                 CloudsImages[i].color = CloudColor;
             }
 
@@ -182,10 +185,12 @@ public class ScreenClouds : MonoBehaviour
 
     public void EaseOut()
     {
-        if (!isInCloudsState)
+        if (!isCloudsRequested)
         {
             return;
         }
+        isCloudsRequested = false;
+        isInCloudsState = false;
 
         StopAllCoroutines();
 
@@ -215,7 +220,7 @@ public class ScreenClouds : MonoBehaviour
             for (int i = 0; i < Clouds.Count; i++)
             {
                 Clouds[i].transform.localScale = ScaleVector3;
-                Clouds[i].transform.position = Vector3.Lerp(VirtualCloudBase[i].transform.position, VirtualCloud[i].transform.position, TimeCoeff);
+                Clouds[i].transform.position = Vector3.Lerp(VirtualCloudBase[i].transform.position, VirtualCloud[i].transform.position, PosOut);
                 CloudsImages[i].color = CloudColor;
             }
 
@@ -251,7 +256,7 @@ public class ScreenClouds : MonoBehaviour
         for (int i = 0; i < Clouds.Count; i++)
         {
             Clouds[i].transform.localScale = ScaleVector3;
-            Clouds[i].transform.position = Vector3.Lerp(VirtualCloud[i].transform.position, VirtualCloudBase[i].transform.position, TimeCoeff);
+            Clouds[i].transform.position = Vector3.Lerp(VirtualCloud[i].transform.position, VirtualCloudBase[i].transform.position, PosOut);
             CloudsImages[i].color = CloudColor;
         }
 

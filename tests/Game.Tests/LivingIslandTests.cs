@@ -53,6 +53,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ANewIslandWaitsForTheCloudsToCoverTheOldOneEvenWhileTheyPart()
+        {
+            Host.Reset();
+            Host.DataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
+            Example.GameScene.Build();
+            Run("seconds 1");
+            ScreenClouds clouds = Object.FindObjectOfType<ScreenClouds>();
+            Assert.True(clouds.AdditionalBgPanel.enabled);
+            Transform plateau = Children("Terrain")[0];
+            Run("press Escape\nclick RestartIslandButton\nseconds 1");
+            Assert.True(plateau != null);
+            Run("seconds 5");
+            Assert.True(plateau == null);
+            Assert.False(clouds.isInCloudsState);
+        }
+
+        [Fact]
         public void OnlyTheGroundAndTheSeaKeepBirdsFromTheirWay()
         {
             NewGameTests.Start();
