@@ -42,6 +42,15 @@ public class Birds : MonoBehaviour
         BaseMaterialColor = FirstBirdMaterial.color;
     }
 
+    void OnDestroy ()
+    {
+        // The material copy made in Awake goes with the bird.
+        if (FirstBirdMaterial != null)
+        {
+            Destroy(FirstBirdMaterial);
+        }
+    }
+
     public void Init (AnimationCurve _EaseIn, AnimationCurve _EaseOut, float _EaseTime, BirdsSpawner.CheckPointInBounds _BoundsCheckFunc)
     {
         EaseIn = _EaseIn;

@@ -149,8 +149,8 @@ public class BuildingPreview : MonoBehaviour
         Vector3 tmp = worldPlacePoint;
         bool GridCheckOk = grid.CheckBuildingAtPos(ref tmp, building.GridData);
         // CheckBuildingAtPos writes the snapped point into tmp. A height above 0.05 is taken to
-        // mean the point landed on the grid.
-        if (tmp.y > 0.05f)
+        // mean the point landed on the grid, and the footprint must be free there.
+        if (GridCheckOk && tmp.y > 0.05f)
         {
             // good, building fall down correctly onto the grid
             worldPlacePoint = tmp;
@@ -381,6 +381,8 @@ public class BuildingPreview : MonoBehaviour
         if (RoadPreview != null)
         {
             RoadPreview.SetActive(false);
+            // The next preview simulates its road again, even at the same place.
+            LastPlacePosition = Vector3.positiveInfinity;
         }
         if (FloatingText != null)
         {

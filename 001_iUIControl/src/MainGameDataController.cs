@@ -239,7 +239,9 @@ public class MainGameDataController : MonoBehaviour
 
     void OnDestroy()
     {
-
+		Assets.SimpleLocalization.LocalizationManager.PostLocalizationChanged -= UpdateMissionCompleteDirectivesNow;
+		Assets.SimpleLocalization.LocalizationManager.PostLocalizationChanged -= UpdateIlandSeedOnInterface;
+		Assets.SimpleLocalization.LocalizationManager.PostLocalizationChanged -= UpdateWwModeNow_Lang;
     }
 	#endregion
 

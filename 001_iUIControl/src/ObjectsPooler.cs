@@ -48,7 +48,7 @@ public class ObjectsPooler : MonoBehaviour
     {
         GameObject tempGameObject;
         tempGameObject = Instantiate(PoolingObject, GetParentTransformForNewInstance());
-        tempGameObject.SetActive(false);
+        DoAfterObjectGeneration(tempGameObject);
         return tempGameObject;
     }
 
@@ -66,7 +66,7 @@ public class ObjectsPooler : MonoBehaviour
     public GameObject dGetNewInstanceOfGO()
     {
         // An empty stack creates a new instance instead of failing, so the pool can grow past its
-        // initial size. Returned objects are inactive.
+        // initial size; it too goes through DoAfterObjectGeneration. Returned objects are inactive.
         if (InactiveObjectInstances.Count > 0)
         {
             return InactiveObjectInstances.Pop();

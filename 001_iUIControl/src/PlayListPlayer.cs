@@ -106,6 +106,7 @@ public class PlayListPlayer : MonoBehaviour
         // Passing the same playlist asset again is ignored, so the current song keeps going.
         if (PlayedPL == PL) return;  // already playing
         PlayedPL = PL; // play next
+        CurrentPlayedSong = -1; // a new playlist starts from its first song
         curAudioLogOut_nextPL();
     }
 

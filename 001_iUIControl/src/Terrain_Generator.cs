@@ -923,7 +923,7 @@ public class Terrain_Generator : MonoBehaviour
 
                     if (Sound[rndSoundIndex].FxClip != null && Sound[rndSoundIndex].FxClip.Length > 0)
                     {
-                        InsertAudionInBiome(terrainItems[i], true, Sound[rndSoundIndex].AudioVolume, Sound[rndSoundIndex].FxClip[UnityEngine.Random.Range(0, Sound[rndSoundIndex].FxClip.Length)], terrainItems[i].GetCoefficientScale(), TerrainBiomeSoundPrefab, TerrainBiomeSoundParent);
+                        InsertAudionInBiome(terrainItems[i], Sound[rndSoundIndex].AudioLockHeight, Sound[rndSoundIndex].AudioVolume, Sound[rndSoundIndex].FxClip[UnityEngine.Random.Range(0, Sound[rndSoundIndex].FxClip.Length)], terrainItems[i].GetCoefficientScale(), TerrainBiomeSoundPrefab, TerrainBiomeSoundParent);
                     }
                 }
             }
@@ -993,7 +993,7 @@ public class Terrain_Generator : MonoBehaviour
                 continue;
             }
 
-            needBreak = ExtractFXInBiome(RainFx, RainChance, SnowParent, heightManager, i);
+            needBreak = ExtractFXInBiome(RainFx, RainChance, RainParent, heightManager, i);
             if (needBreak)
             {
                 continue;

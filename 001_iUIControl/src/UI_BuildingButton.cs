@@ -64,7 +64,8 @@ public class UI_BuildingButton : MonoBehaviour, IPointerEnterHandler, IPointerEx
         UI_BuildingInfo.sVisualizeBuilding(buildingObject, transform.parent);
         // Stopping first keeps the in and out transitions from both writing the scale. eTime
         // carries over, so a transition that was cut off leaves time for the next one. For
-        // example, with 0.25 s cut off after 0.1 s, the next transition starts at curve point 0.4.
+        // example, with 0.25 s cut off after 0.1 s, the next transition starts at the mirrored
+        // curve point 0.6.
         StopAllCoroutines();
         StartCoroutine(InTransitionCoroutine());
         Statistics.sPlayUi_HoverSound();
@@ -92,7 +93,7 @@ public class UI_BuildingButton : MonoBehaviour, IPointerEnterHandler, IPointerEx
     {
         if (eTime > 0)
         {
-            eTime = transitionTime - (transitionTime - eTime);
+            eTime = transitionTime - eTime;
         }
         else
         {
@@ -112,7 +113,7 @@ public class UI_BuildingButton : MonoBehaviour, IPointerEnterHandler, IPointerEx
     {
         if (eTime > 0)
         {
-            eTime = transitionTime - (transitionTime - eTime);
+            eTime = transitionTime - eTime;
         }
         else
         {

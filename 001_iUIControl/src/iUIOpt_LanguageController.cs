@@ -82,7 +82,7 @@ public class iUIOpt_LanguageController : MonoBehaviour
     public void AssignLang()
     {
         MainLanguage = CentralLanguage.text;
-
+        ConfirmButton.interactable = CentralLanguage.text != MainLanguage;
 
         LocalizationManager.Language = CentralLanguage.text;
     }

@@ -31,6 +31,12 @@ public class subUI_LeftPanel_NextIlandProgress_CollectionLine : MonoBehaviour
         GrayscaleId = Shader.PropertyToID("_GrayAmounte");
     }
 
+    void OnDestroy()
+    {
+        // The line's own material copy goes with it.
+        Destroy(GrayscaleMaterial);
+    }
+
     public void UpdateLineData(BuildingObject building, bool CurrentRoundMarker)
     {
         if (GrayscaleMaterial == null) 

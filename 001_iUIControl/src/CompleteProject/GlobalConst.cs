@@ -321,8 +321,9 @@ namespace CompleteProject
 
         void OnValidate()
         {
-            // Runs in the editor on inspector changes. VersionText must be assigned.
-            VersionText.text = Version;
+            // Runs in the editor on inspector changes, before VersionText may be assigned.
+            if (VersionText != null)
+                VersionText.text = Version;
         }
     }
 }
