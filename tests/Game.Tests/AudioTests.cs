@@ -7,7 +7,7 @@ using static Game.Tests.BuildingTests;
 
 namespace Game.Tests
 {
-    /// <summary>Job 12: music and interface sounds.</summary>
+    /// <summary>Music and interface sounds.</summary>
     public class AudioTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 2 and 3: pick a card, preview the building, rotate it, place it or cancel.</summary>
+    /// <summary>Pick a card, preview the building, rotate it, place it or cancel.</summary>
     public class BuildingTests
     {
         public static string Run(string commands)

@@ -4,7 +4,7 @@ using static Game.Tests.BuildingTests;
 
 namespace Game.Tests
 {
-    /// <summary>Job 1: the camera rig pans, turns and zooms over the island, inside its bounds.</summary>
+    /// <summary>The camera rig pans, turns and zooms over the island, inside its bounds.</summary>
     public class CameraTests
     {
         [Fact]

@@ -5,7 +5,7 @@ using static Game.Tests.BuildingTests;
 
 namespace Game.Tests
 {
-    /// <summary>Job 14: the progress panels and the hints.</summary>
+    /// <summary>The progress panels and the hints.</summary>
     public class HintTests
     {
         static string Panels(string screen)

@@ -5,7 +5,7 @@ using static Game.Tests.BuildingTests;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 8 and 9: travel to the next island, and the missions panel.</summary>
+    /// <summary>Travel to the next island, and the missions panel.</summary>
     public class IslandTests
     {
         public const string ThreeBuildings = "click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse\nseconds 2\n"

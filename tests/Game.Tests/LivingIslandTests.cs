@@ -6,7 +6,7 @@ using static Game.Tests.BuildingTests;
 
 namespace Game.Tests
 {
-    /// <summary>Job 15: the living island.</summary>
+    /// <summary>The living island.</summary>
     public class LivingIslandTests
     {
         static Transform[] Children(string name)

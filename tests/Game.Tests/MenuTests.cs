@@ -6,7 +6,7 @@ using static Game.Tests.BuildingTests;
 
 namespace Game.Tests
 {
-    /// <summary>Job 10: the ESC menu, help and the quit confirmation.</summary>
+    /// <summary>The ESC menu, help and the quit confirmation.</summary>
     public class MenuTests
     {
         static string Panels(string screen)

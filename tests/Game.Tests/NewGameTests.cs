@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 1: the start builds the scene and a new game begins on the start island.</summary>
+    /// <summary>The start builds the scene and a new game begins on the start island.</summary>
     public class NewGameTests
     {
         public static string Start(string dataFolder = null)

@@ -7,7 +7,7 @@ using static Game.Tests.BuildingTests;
 
 namespace Game.Tests
 {
-    /// <summary>Job 11: the options change what they control and survive a save and a new start.</summary>
+    /// <summary>The options change what they control and survive a save and a new start.</summary>
     public class OptionsTests
     {
         static void AssertApplied()

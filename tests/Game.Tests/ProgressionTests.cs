@@ -6,7 +6,7 @@ using static Game.Tests.BuildingTests;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 4, 5 and 6: level up with new cards, undo the last building, lose.</summary>
+    /// <summary>Level up with new cards, undo the last building, lose.</summary>
     public class ProgressionTests
     {
         const string HouseAndFarm = "click BuildingItem_Base (House)\naim 2 2\nframes 3\npress LeftMouse\nseconds 3\n"

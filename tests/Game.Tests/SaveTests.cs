@@ -8,7 +8,7 @@ using static Game.Tests.BuildingTests;
 
 namespace Game.Tests
 {
-    /// <summary>Job 7: quitting through the quit panel saves the game, the next start restores it.</summary>
+    /// <summary>Quitting through the quit panel saves the game, the next start restores it.</summary>
     public class SaveTests
     {
         static string Buildings()

@@ -6,7 +6,7 @@ using static Game.Tests.BuildingTests;
 
 namespace Game.Tests
 {
-    /// <summary>Job 13: the world wonder.</summary>
+    /// <summary>The world wonder.</summary>
     public class WonderTests
     {
         static string Place(string card, int x, int z)
