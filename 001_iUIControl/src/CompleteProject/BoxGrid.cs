@@ -300,7 +300,7 @@ namespace CompleteProject
             int layermask = LayerMask.GetMask("T_Ground");
             RaycastHit hit, hit1, hit2, hit3;
 
-            Ray topRight, topLeft, bottomRight, bottomLeft;
+            Ray topLeft, topRight, bottomLeft, bottomRight;
 
             Vector3 targetPos = gameObject.transform.position;
             // Rays start at y 512 and reach 1000 units down, so only T_Ground colliders between y
@@ -319,21 +319,21 @@ namespace CompleteProject
                 Vector3 worldBottomLeft = targetPos + new Vector3(gridCoord.x + 0.2f, 0, gridCoord.y + 0.8f);
                 Vector3 worldBottomRight = targetPos + new Vector3(gridCoord.x + 0.8f, 0, gridCoord.y + 0.8f);
 
-                topRight = new Ray(worldTopLeft, direction);
-                topLeft = new Ray(worldTopRight, direction);
-                bottomRight = new Ray(worldBottomLeft, direction);
-                bottomLeft = new Ray(worldBottomRight, direction);
+                topLeft = new Ray(worldTopLeft, direction);
+                topRight = new Ray(worldTopRight, direction);
+                bottomLeft = new Ray(worldBottomLeft, direction);
+                bottomRight = new Ray(worldBottomRight, direction);
 
                 float accumulatedVal = float.PositiveInfinity;
 
-                if (Physics.Raycast(topRight, out hit, 1000f, layermask) && hit.point.y > 0)
+                if (Physics.Raycast(topLeft, out hit, 1000f, layermask) && hit.point.y > 0)
                 {
                     accumulatedVal = hit.point.y;
-                    if (Physics.Raycast(topLeft, out hit1, 1000f, layermask) && HasSmallOffset(accumulatedVal,hit1.point.y))
+                    if (Physics.Raycast(topRight, out hit1, 1000f, layermask) && HasSmallOffset(accumulatedVal,hit1.point.y))
                     {
-                        if (Physics.Raycast(bottomRight, out hit2, 1000f, layermask) && HasSmallOffset(accumulatedVal, hit2.point.y))
+                        if (Physics.Raycast(bottomLeft, out hit2, 1000f, layermask) && HasSmallOffset(accumulatedVal, hit2.point.y))
                         {
-                            if (Physics.Raycast(bottomLeft, out hit3, 1000f, layermask) && HasSmallOffset(accumulatedVal, hit3.point.y))
+                            if (Physics.Raycast(bottomRight, out hit3, 1000f, layermask) && HasSmallOffset(accumulatedVal, hit3.point.y))
                             {
                                 data.Cells[i] = true;
                                 data.Heights[i] = accumulatedVal;
@@ -507,11 +507,11 @@ namespace CompleteProject
         /// <summary>
         /// Restores the values AssignRoadCells recorded before it changed this cell.
         /// </summary>
-        public void RevertDataFromMemory(int index, bool _roadCellData, Vector2Int _vector2Int, bool _pathFindData, bool _virtualPatchFindData)
+        public void RevertDataFromMemory(int index, bool _roadCellData, Vector2Int _cell, bool _pathFindData, bool _virtualPatchFindData)
         {
             data.RoadCells[index] = _roadCellData;
-            data.PathFindGrid.UpdateGridCell(_vector2Int, _pathFindData);
-            data.VirtualRoadPathFindGrid.UpdateGridCell(_vector2Int, _virtualPatchFindData);
+            data.PathFindGrid.UpdateGridCell(_cell, _pathFindData);
+            data.VirtualRoadPathFindGrid.UpdateGridCell(_cell, _virtualPatchFindData);
         }
 
         /// <summary>
@@ -594,7 +594,7 @@ namespace CompleteProject
             float minDistance = float.PositiveInfinity;
 
             var inCoordHeight = data.Heights[GridCoordToLinearCoord(InCoord)];
-            Vector2Int debugCoord = returnValue;
+            Vector2Int curCoord = returnValue;
             int index = 0;
             for (int i = xleft; i < xright; i++)
                 for (int j = ybot; j < ytop; j++)
@@ -602,10 +602,10 @@ namespace CompleteProject
                     index = GridCoordToLinearCoord(i, j);
                     if (data.RoadCells_Completed[index])
                     {
-                        debugCoord.x = i;
-                        debugCoord.y = j;
+                        curCoord.x = i;
+                        curCoord.y = j;
 
-                        var distanceBetweenPointsInPath = Vector2Int.Distance(InCoord, debugCoord);
+                        var distanceBetweenPointsInPath = Vector2Int.Distance(InCoord, curCoord);
                         if (distanceBetweenPointsInPath < minDistance && _IsNearFloatVal(data.Heights[index], inCoordHeight))
                         {
                             minDistance = distanceBetweenPointsInPath;
@@ -619,14 +619,12 @@ namespace CompleteProject
 
         public List<Vector2Int> TryFindPath(Vector2Int from, Vector2Int to)
         {           
-            var result = Pathfinding.FindPathV2(data.PathFindGrid, new Point(from.x, from.y), new Point(to.x,to.y), Pathfinding.DistanceType.Euclidean, false);
-            return result;
+            return Pathfinding.FindPathV2(data.PathFindGrid, new Point(from.x, from.y), new Point(to.x,to.y), Pathfinding.DistanceType.Euclidean, false);
         }
 
         public List<Vector2Int> VirtualPathFindSystem_TryFindPath(Vector2Int from, Vector2Int to)
         {
-            var result = Pathfinding.FindPathV2(data.VirtualRoadPathFindGrid, new Point(from.x, from.y), new Point(to.x, to.y), Pathfinding.DistanceType.Euclidean, false);
-            return result;
+            return Pathfinding.FindPathV2(data.VirtualRoadPathFindGrid, new Point(from.x, from.y), new Point(to.x, to.y), Pathfinding.DistanceType.Euclidean, false);
         }
 
         /// <summary>
@@ -758,8 +756,7 @@ namespace CompleteProject
         public Vector2Int WorldPosToGridCoord(Vector3 worldPos)
         {
             worldPos = worldPos - gameObject.transform.position;
-            var _Result = new Vector2Int(Mathf.FloorToInt(worldPos.x + 0.01f), Mathf.FloorToInt(worldPos.z + 0.01f));
-            return _Result;
+            return new Vector2Int(Mathf.FloorToInt(worldPos.x + 0.01f), Mathf.FloorToInt(worldPos.z + 0.01f));
         }
 
         /// <summary>
@@ -770,8 +767,7 @@ namespace CompleteProject
         public Vector2Int WorldPosToRoadGridCoord(Vector3 worldPos)
         {
             worldPos = worldPos - gameObject.transform.position + new Vector3(.5f,0,.5f);
-            var _Result = new Vector2Int(Mathf.FloorToInt(worldPos.x + 0.01f), Mathf.FloorToInt(worldPos.z + 0.01f));
-            return _Result;
+            return new Vector2Int(Mathf.FloorToInt(worldPos.x + 0.01f), Mathf.FloorToInt(worldPos.z + 0.01f));
         }
 
         /// <summary>
@@ -848,7 +844,7 @@ namespace CompleteProject
                 }
 
                 Color semiGreen = Color.green;
-                Color semiWhite = Color.blue;
+                Color blue = Color.blue;
                 semiGreen.a = 0.5f;
                 Gizmos.color = semiGreen;
 
@@ -856,7 +852,7 @@ namespace CompleteProject
                 {
                     if (data.RoadCells_Completed[i])
                     {
-                        Gizmos.color = semiWhite;
+                        Gizmos.color = blue;
                         Gizmos.DrawCube(RoadCellCoordToWorldCoord(data.CellsCoords[i]) + new Vector3(0.5f, 0.5f, 0.5f), new Vector3(0.5f, 0.5f, 0.5f));
                     }
                     else if (data.RoadCells[i])
@@ -977,9 +973,9 @@ namespace CompleteProject
                 data.Road_Directions[target.x, target.y, directionDimension] = true;
 
                 var Reverce = __ReverceDirection(directionDimension);
-                var dataInvert = data.Road_Directions[from.x, from.y, Reverce];
+                var prevValueBackward = data.Road_Directions[from.x, from.y, Reverce];
                 data.Road_Directions[from.x, from.y, Reverce] = true;
-                Statistics.PreviousBuilding_Memory_AddRoadCell_Completed(_result, index, from, target, directionDimension, prevValueForward, Reverce,dataInvert);
+                Statistics.PreviousBuilding_Memory_AddRoadCell_Completed(_result, index, from, target, directionDimension, prevValueForward, Reverce,prevValueBackward);
             }
 
             return _result;
@@ -1010,9 +1006,9 @@ namespace CompleteProject
                 data.Road_Directions[target.x, target.y, directionDimension] = true;
 
                 var Reverce = __ReverceDirection(directionDimension);
-                var dataInvert = data.Road_Directions[from.x, from.y, Reverce];
+                var prevValueBackward = data.Road_Directions[from.x, from.y, Reverce];
                 data.Road_Directions[from.x, from.y, Reverce] = true;
-                Statistics.PreviousBuilding_Memory_AddRoadCell_Completed(_result, index, from, target, directionDimension, prevValueForward, Reverce, dataInvert);
+                Statistics.PreviousBuilding_Memory_AddRoadCell_Completed(_result, index, from, target, directionDimension, prevValueForward, Reverce, prevValueBackward);
             }
 
             return _result;
@@ -1106,12 +1102,10 @@ namespace CompleteProject
         /// </summary>
         public bool CheckBuildingAtPos(ref Vector3 placePos, BuildingObject.BuildingGridData buildingGrid)
         {
-            bool _result = false;
             Vector2Int _gridCoord = WorldPosToGridCoord(placePos);
             placePos = CellCoordToWorldCoord(_gridCoord);
 
-            _result = buildingGrid.CheckGrid(this, _gridCoord);
-            return _result;
+            return buildingGrid.CheckGrid(this, _gridCoord);
         }
 
         public void LockBuildingAtPos(Vector3 placePos, BuildingObject.BuildingGridData buildingGrid)
@@ -1154,12 +1148,12 @@ namespace CompleteProject
             _Result.Add(FullData[0]);
             for (int i=1;i<= FullData.Count - 2;i++)
             {
-                Vector3 firstDelta = FullData[i-1];
+                Vector3 prevPoint = FullData[i-1];
                 Vector3 curConer = FullData[i];
-                Vector3 lastDelta = FullData[i+1];
+                Vector3 nextPoint = FullData[i+1];
 
-                Vector3 firstDirection = (curConer - firstDelta).normalized;
-                Vector3 lastDirection = (curConer - lastDelta).normalized;
+                Vector3 firstDirection = (curConer - prevPoint).normalized;
+                Vector3 lastDirection = (curConer - nextPoint).normalized;
 
                 _Result.Add(curConer + lastDirection * (MovementHalfDist * 0.5f) - firstDirection * MovementHalfDist);
                 _Result.Add(curConer);
@@ -1417,16 +1411,16 @@ namespace CompleteProject
             data.RoadCells_Completed = new List<bool>(inputData.RoadCells_Completed);
             data.Road_Directions = inputData.Road_Directions;
 
-            Vector2Int priorityTemp;
+            Vector2Int gridCoord;
             // Path grids are only set to true for road cells; other cells keep whatever value they
             // already had.
             for (int i = data.RoadCells.Count - 1; i >= 0; i--)
             {
                 if (data.RoadCells[i])
                 {
-                    priorityTemp = LinearCoordToGridCoord(i);
-                    data.PathFindGrid.UpdateGridCell(priorityTemp, true);
-                    data.VirtualRoadPathFindGrid.UpdateGridCell(priorityTemp, true);
+                    gridCoord = LinearCoordToGridCoord(i);
+                    data.PathFindGrid.UpdateGridCell(gridCoord, true);
+                    data.VirtualRoadPathFindGrid.UpdateGridCell(gridCoord, true);
                 }
 
             }
