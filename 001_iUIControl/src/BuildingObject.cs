@@ -112,8 +112,8 @@ public class BuildingObject
                             //from cos90 sin90
                             //   0   1
                             //  -1   0
-                            int prevX = cos90 * i - 1 * j;
-                            int prevY = 1 * i + cos90 * j;
+                            int prevX = cos90 * i - sin90 * j;
+                            int prevY = sin90 * i + cos90 * j;
                             Result.greedUseData[GetLinearCoord(i, j)] = this.greedUseData[GetLinearCoord(prevX, prevY)];
                         }
                     }

@@ -458,7 +458,7 @@ public class BuildingPreview : MonoBehaviour
         bool GridCheckOk = grid.CheckBuildingAtPos(ref tmp, currentGridData);
         // True when the grid itself rejects the spot, before biome and road checks are added. It
         // is used to hide the road error in that case.
-        bool GridCheckOkUnbiome = !GridCheckOk;
+        bool GridCheckFailed = !GridCheckOk;
         // Snaps only when the point lands on the grid. Otherwise the raw mouse point is kept.
         if (tmp.y > 0.05f)
         {
@@ -495,9 +495,9 @@ public class BuildingPreview : MonoBehaviour
 
             // Building check info
             // Building check error
-            if (!CanStandOnThisPlaceBiomeCheching || (!WeHaveRoadConnectionCheching && !GridCheckOkUnbiome))
+            if (!CanStandOnThisPlaceBiomeCheching || (!WeHaveRoadConnectionCheching && !GridCheckFailed))
             {
-                UI_BuildingErrorInfo.sVisualizeBuildingError(m_building, transform, !CanStandOnThisPlaceBiomeCheching, !WeHaveRoadConnectionCheching && !GridCheckOkUnbiome);
+                UI_BuildingErrorInfo.sVisualizeBuildingError(m_building, transform, !CanStandOnThisPlaceBiomeCheching, !WeHaveRoadConnectionCheching && !GridCheckFailed);
             }
             else
             {
@@ -706,9 +706,9 @@ public class BuildingPreview : MonoBehaviour
         spawnergameobject.transform.position = point.transform.position;
 
         // An empty reaction list, so only Value drives the coins.
-        List<BuildingHandlerPoint_Reaction> LastBonus = new List<BuildingHandlerPoint_Reaction>();
+        List<BuildingHandlerPoint_Reaction> NoReactions = new List<BuildingHandlerPoint_Reaction>();
 
-        spawner.GenerateCoinsMovementForAllInfluences(LastBonus, Value);
+        spawner.GenerateCoinsMovementForAllInfluences(NoReactions, Value);
     }
 
     /// <summary>

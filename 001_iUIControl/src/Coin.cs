@@ -132,18 +132,18 @@ public class Coin : MonoBehaviour
             newVector3.x = Mathf.Lerp(new_v3OriginPosition.x, new_v3TragetPosition.x, _acX.Evaluate(time));
             newVector3.z = Mathf.Lerp(new_v3OriginPosition.z, new_v3TragetPosition.z, _acZ.Evaluate(time));
             newVector3.y = Mathf.Lerp(new_v3OriginPosition.y, new_v3TragetPosition.y, _acY.Evaluate(time));
-            float scaleMin = 1f;
+            float curScale = 1f;
             if (IsTransferBetween2_3DObjects)
             {
                 newVector3.y += AdditionY.Evaluate(time) * StartPoint.GetTransformOffsetCamBased(AdditionHeightY);
-                scaleMin = AdditionScale.Evaluate(time);
+                curScale = AdditionScale.Evaluate(time);
                 // Z scale stays at 1.
-                transform.localScale = new Vector3(scaleMin, scaleMin, 1f);
+                transform.localScale = new Vector3(curScale, curScale, 1f);
             }
             else
             {
-                scaleMin = Scale.Evaluate(time);
-                transform.localScale = new Vector3(scaleMin, scaleMin, 1f);
+                curScale = Scale.Evaluate(time);
+                transform.localScale = new Vector3(curScale, curScale, 1f);
             }
             transform.position = newVector3;
             CurZRot = CurZRot + RotationSpeed * Time.deltaTime;
