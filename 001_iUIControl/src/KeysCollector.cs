@@ -35,7 +35,7 @@ public class KeysCollector : MonoBehaviour
     {
         MainGameDataController.sReadIslandStatesForCurRound(out bool key0, out bool key1, out bool key2,
             out bool key0_Base, out bool key1_Base, out bool key2_Base,
-            out float filling, out int param0, out float param1, out float param2);
+            out float filling, out int nextIlandOpeningLevel, out float condition1Percent, out float condition2Percent);
         bool wwKey = GlobalWwManager.sIsWwCompletedInRound();
         if (!key0 && !key1 && !key2 && !wwKey)
         {

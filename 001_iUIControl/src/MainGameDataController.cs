@@ -304,7 +304,7 @@ public class MainGameDataController : MonoBehaviour
 		instance.GoToIlandEvent(id);
 	}
 
-	public static int sGetCurGameData()
+	public static int sGetCurLevel()
 	{
 		if (instance != null)
 		{
@@ -613,7 +613,7 @@ public class MainGameDataController : MonoBehaviour
 		instance.firstLevelStartedController.UpdateState(instance.lastGameData.FirstLevelStarted);
 	}
 
-	public static void sFirstLevelCompleted_Update(bool ex = false)
+	public static void sFirstLevelCompleted_Update(bool tryShow = false)
 	{
 		if (instance == null)
 		{
@@ -621,7 +621,7 @@ public class MainGameDataController : MonoBehaviour
 		}
 		instance.firstLevelCompletedController.UpdateState(instance.lastGameData.FirstLevelCompleted);
 
-		if (ex)
+		if (tryShow)
 		{
 			instance.firstLevelCompletedController.TryShow();
 		}
@@ -1056,7 +1056,7 @@ public class MainGameDataController : MonoBehaviour
 	public static bool sReadIslandStates
 		(out bool keyState0, out bool keyState1, out bool keyState2,
 		out bool keyState0_Base, out bool keyState1_Base, out bool keyState2_Base,
-		out float IlandFilingPercent, out int param0, out float param1, out float param2)
+		out float IlandFilingPercent, out int nextIlandOpeningLevel, out float condition1Percent, out float condition2Percent)
 	{
 		keyState0 = instance.keyState0;
 		keyState1 = instance.keyState1;
@@ -1067,9 +1067,9 @@ public class MainGameDataController : MonoBehaviour
 		keyState2_Base = instance.keyState2_Base;
 
 		IlandFilingPercent = instance.IlandFilingPercent;
-		param0 = instance.param0;
-		param1 = instance.param1;
-		param2 = instance.param2;
+		nextIlandOpeningLevel = instance.nextIlandOpeningLevel;
+		condition1Percent = instance.condition1Percent;
+		condition2Percent = instance.condition2Percent;
 
 		return true;
 	}
@@ -1077,7 +1077,7 @@ public class MainGameDataController : MonoBehaviour
 	public static bool sReadIslandStatesForCurRound
 		(out bool keyState0_CurRound, out bool keyState1_CurRound, out bool keyState2_CurRound,
 		out bool keyState0_Base, out bool keyState1_Base, out bool keyState2_Base,
-		out float IlandFilingPercent, out int param0, out float param1, out float param2)
+		out float IlandFilingPercent, out int nextIlandOpeningLevel, out float condition1Percent, out float condition2Percent)
 	{
 		keyState0_CurRound = instance.keyState0_CurRound;
 		keyState1_CurRound = instance.keyState1_CurRound;
@@ -1088,9 +1088,9 @@ public class MainGameDataController : MonoBehaviour
 		keyState2_Base = instance.keyState2_Base;
 
 		IlandFilingPercent = instance.IlandFilingPercent;
-		param0 = instance.param0;
-		param1 = instance.param1;
-		param2 = instance.param2;
+		nextIlandOpeningLevel = instance.nextIlandOpeningLevel;
+		condition1Percent = instance.condition1Percent;
+		condition2Percent = instance.condition2Percent;
 
 		return true;
 	}
@@ -1113,9 +1113,9 @@ public class MainGameDataController : MonoBehaviour
 	protected bool keyState0_CurRound, keyState1_CurRound, keyState2_CurRound;
 	protected bool keyState0_Base, keyState1_Base, keyState2_Base;
 	protected float IlandFilingPercent;
-	protected int param0;
-	protected float param1;
-	protected float param2;
+	protected int nextIlandOpeningLevel;
+	protected float condition1Percent;
+	protected float condition2Percent;
 	void CheckGameConditionsAndUpdateNow(bool OnAddScoreMessageMode = false)
 	{
 		//Подгружаем базовые свойства
@@ -1132,7 +1132,7 @@ public class MainGameDataController : MonoBehaviour
 		keyState0 = keyState1 = keyState2 = false;
 
 		//Получаем сиюминутные свойства
-		float IlandLevel = GetIlandProgressValue();
+		float IlandProgress = GetIlandProgressValue();
 		IlandFilingPercent = boxGrid.GetFillingPercentage();
 
 		switch (CurLevelObject.keyReceivingMode)
@@ -1144,22 +1144,22 @@ public class MainGameDataController : MonoBehaviour
 
 
 					//Проверяем и обновляем
-					keyState0_CurRound = IlandLevel > 0.99f;
+					keyState0_CurRound = IlandProgress > 0.99f;
 					keyState0 = keyState0_Base || keyState0_CurRound;
-					param0 = sGetNextIlandOpeningLevel();
+					nextIlandOpeningLevel = sGetNextIlandOpeningLevel();
 
 
 					keyState1_CurRound = CurLevelObject.CheckCondition1(IlandFilingPercent);
 					keyState1 = keyState1_Base || keyState1_CurRound;
-					param1 = CurLevelObject.GetCondition1() * 100f;
+					condition1Percent = CurLevelObject.GetCondition1() * 100f;
 
 
 					keyState2_CurRound = CurLevelObject.CheckCondition2(IlandFilingPercent);
 					keyState2 = keyState2_Base || keyState2_CurRound;
-					param2 = CurLevelObject.GetCondition2() * 100f;
+					condition2Percent = CurLevelObject.GetCondition2() * 100f;
 
 
-					UI_GameStatsRoot.SetIlandProgress(IlandLevel, false);
+					UI_GameStatsRoot.SetIlandProgress(IlandProgress, false);
 
 					BoatHint.Set_CollectableInfo(CurLevelObject.GetCompletionRevard, keyState0 || keyState1 || keyState2);
 					break;
@@ -1170,12 +1170,12 @@ public class MainGameDataController : MonoBehaviour
 					BoatButtonMessageController.Set_NextIlandMode(UI_LeftPanel_NextIlandProgress.nextIlandMode._LevelOnly);
 					UI_Info_CurrentLevel_Progress.sSetNextIslandMode(UI_LeftPanel_NextIlandProgress.nextIlandMode._LevelOnly);
 
-					keyState0_CurRound = IlandLevel > 0.99f;
+					keyState0_CurRound = IlandProgress > 0.99f;
 					keyState0 = keyState0_Base || keyState0_CurRound;
-					param0 = sGetNextIlandOpeningLevel();
+					nextIlandOpeningLevel = sGetNextIlandOpeningLevel();
 
 
-					UI_GameStatsRoot.SetIlandProgress(IlandLevel, false);
+					UI_GameStatsRoot.SetIlandProgress(IlandProgress, false);
 
 					if(CurLevelObject.keyReceivingMode == LevelItem_Object.KeyReceiveQuest.Random)
 					{
@@ -1193,7 +1193,7 @@ public class MainGameDataController : MonoBehaviour
 
 					keyState1_CurRound = CurLevelObject.CheckCondition1(IlandFilingPercent);
 					keyState1 = keyState1_Base || keyState1_CurRound;
-					param1 = CurLevelObject.GetCondition1() * 100f;
+					condition1Percent = CurLevelObject.GetCondition1() * 100f;
 
 					float ConditionValue = CurLevelObject.GetCondition1();
 					float CurShowValue = Mathf.Clamp01(IlandFilingPercent / ConditionValue);

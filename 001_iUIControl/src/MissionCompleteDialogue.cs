@@ -34,7 +34,7 @@ public class MissionCompleteDialogue : MonoBehaviour
 
         MainGameDataController.sReadIslandStates(out bool key0, out bool key1, out bool key2,
             out bool key0_Base, out bool key1_Base, out bool key2_Base,
-            out float filling, out int param0, out float param1, out float param2);
+            out float filling, out int nextIlandOpeningLevel, out float condition1Percent, out float condition2Percent);
         instance.LevelText.text = level == null ? string.Empty : level.CurSettings.Data.Id.ToString();
         instance.KeysText.text = ((key0 ? 1 : 0) + (key1 ? 1 : 0) + (key2 ? 1 : 0)).ToString();
         instance.gameObject.SetActive(true);

@@ -45,10 +45,10 @@ public class UI_Info_CurrentLevel_Progress : MonoBehaviour
     {
         MainGameDataController.sReadIslandStates(out bool key0, out bool key1, out bool key2,
             out bool key0_Base, out bool key1_Base, out bool key2_Base,
-            out float filling, out int param0, out float param1, out float param2);
+            out float filling, out int nextIlandOpeningLevel, out float condition1Percent, out float condition2Percent);
         LevelItem_Object level = CurrentLevel();
         UI_LeftPanel_NextIlandProgress.UpdateLines(CurMode, level != null && level.Ww != null, key0, key1, key2, key0_Base, key1_Base, key2_Base,
-            param0, param1, param2, LevelLine, Condition1Line, Condition2Line, WwLine);
+            nextIlandOpeningLevel, condition1Percent, condition2Percent, LevelLine, Condition1Line, Condition2Line, WwLine);
 
         BuildingObject reward = level == null ? null : level.GetCompletionRevard;
         CollectionLine.gameObject.SetActive(reward != null);

@@ -44,8 +44,8 @@ public class UI_LeftPanel_NextIlandProgress : MonoBehaviour
     {
         MainGameDataController.sReadIslandStatesForCurRound(out bool key0, out bool key1, out bool key2,
             out bool key0_Base, out bool key1_Base, out bool key2_Base,
-            out float filling, out int param0, out float param1, out float param2);
-        UpdateLines(mode, WwMode, key0, key1, key2, key0_Base, key1_Base, key2_Base, param0, param1, param2,
+            out float filling, out int nextIlandOpeningLevel, out float condition1Percent, out float condition2Percent);
+        UpdateLines(mode, WwMode, key0, key1, key2, key0_Base, key1_Base, key2_Base, nextIlandOpeningLevel, condition1Percent, condition2Percent,
             LevelLine, Condition1Line, Condition2Line, WwLine);
         gameObject.SetActive(true);
     }
@@ -54,16 +54,16 @@ public class UI_LeftPanel_NextIlandProgress : MonoBehaviour
     /// Shows the key lines of the mode with their states, and the wonder's line where there is one.
     /// </summary>
     public static void UpdateLines(nextIlandMode mode, bool wwMode, bool key0, bool key1, bool key2,
-        bool key0_Base, bool key1_Base, bool key2_Base, int param0, float param1, float param2,
+        bool key0_Base, bool key1_Base, bool key2_Base, int nextIlandOpeningLevel, float condition1Percent, float condition2Percent,
         subUI_LeftPanel_NextIlandProgress_KeyLine levelLine, subUI_LeftPanel_NextIlandProgress_KeyLine condition1Line,
         subUI_LeftPanel_NextIlandProgress_KeyLine condition2Line, subUI_LeftPanel_NextIlandProgress_WwLine wwLine)
     {
         levelLine.gameObject.SetActive(mode == nextIlandMode._3Params || mode == nextIlandMode._LevelOnly);
-        levelLine.UpdateLineData(key0_Base, key0, param0);
+        levelLine.UpdateLineData(key0_Base, key0, nextIlandOpeningLevel);
         condition1Line.gameObject.SetActive(mode == nextIlandMode._3Params || mode == nextIlandMode._PercentageOnly);
-        condition1Line.UpdateLineData(key1_Base, key1, param1);
+        condition1Line.UpdateLineData(key1_Base, key1, condition1Percent);
         condition2Line.gameObject.SetActive(mode == nextIlandMode._3Params);
-        condition2Line.UpdateLineData(key2_Base, key2, param2);
+        condition2Line.UpdateLineData(key2_Base, key2, condition2Percent);
         wwLine.gameObject.SetActive(wwMode || mode == nextIlandMode._Ww);
         GlobalWwManager.sUpdateWwLine(wwLine);
     }

@@ -44,14 +44,14 @@ public class subUI_LeftPanel_NextIlandProgress_CollectionLine : MonoBehaviour
             Awake();
         }
 
-        bool col = CompleteProject.BuildingsCardsController.sIsCardInCollection(building);
+        bool inCollection = CompleteProject.BuildingsCardsController.sIsCardInCollection(building);
 
         ImageItem.texture = building.BuildingTexture;
 
         // A collected card shows the prefix and full colour. The current-round card looks the same
         // without the prefix. Anything else is fully grayed, uses the uncollected colour and has
         // no check icon.
-        if (col)
+        if (inCollection)
         {
             InfoLine.text = KeyAlreadyReached_Base_Lang.LocalizedString() + building.GetNameLang();
             InfoLine.color = CollectedColor;

@@ -11,10 +11,10 @@ public class subUI_LeftPanel_NextIlandProgress_WwLine : MonoBehaviour
     public TextMeshProUGUI InfoLine	;
 
     /// <summary>
-    /// The template receives {0} the completed prefix or empty, {1} param0, {2} param1, {3}
+    /// The template receives {0} the completed prefix or empty, {1} curValue, {2} targetValue, {3}
     /// mainTextLine and {4} additionalTextLine. An index above 4 throws FormatException.
     /// </summary>
-    public void UpdateLineData(bool imageState, int param0, int param1, string mainTextLine, string additionalTextLine)
+    public void UpdateLineData(bool imageState, int curValue, int targetValue, string mainTextLine, string additionalTextLine)
     {
         if (ImageForeground != null)
         {
@@ -23,8 +23,8 @@ public class subUI_LeftPanel_NextIlandProgress_WwLine : MonoBehaviour
 
         InfoLine.text = string.Format(WwMissionLine_Universal.LocalizedString(),
                                 imageState ? WwMissionLine_Completed.LocalizedString() : string.Empty
-                              , param0
-                              , param1
+                              , curValue
+                              , targetValue
                               , mainTextLine
                               , additionalTextLine
                               );

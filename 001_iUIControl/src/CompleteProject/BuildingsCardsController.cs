@@ -81,12 +81,12 @@ namespace CompleteProject
         }
 
         /// <summary>
-        /// A new hand; with state true, also the cards stashed for the next deal.
+        /// A new hand; with alsoHash true, also the cards stashed for the next deal.
         /// </summary>
-        public void DealCards(bool state)
+        public void DealCards(bool alsoHash)
         {
             DealIntoHand(CardsInDeal, false);
-            if (state)
+            if (alsoHash)
             {
                 DealIntoHand(CardsToHash, true);
             }
@@ -130,7 +130,7 @@ namespace CompleteProject
         {
             List<BuildingObject> result = new List<BuildingObject>();
             // score.Level counts from 0, AvailableFromLevel from 1.
-            int level = MainGameDataController.sGetCurGameData() + 1;
+            int level = MainGameDataController.sGetCurLevel() + 1;
             bool collectionFree = MainGameDataController.sIsCollectionFreeMode();
 
             for (int i = 0; i < buildingsDB.BuildableBuildings.Count; i++)
