@@ -22,7 +22,7 @@ public class PlayListPlayer : MonoBehaviour
 
     public float EasingTime = 0.8f;
 
-    TimeWrapper TD = new TimeWrapper();
+    TimeWrapper songEndTimer = new TimeWrapper();
 
     /// <summary>
     /// Auto-advance checks start only after this 2 s delay.
@@ -90,7 +90,7 @@ public class PlayListPlayer : MonoBehaviour
         {
 
             // This advances once the track timer fires, and never while the current source loops.
-            if (!curAudio.loop && TD.deltaTimeFireOnce())
+            if (!curAudio.loop && songEndTimer.deltaTimeFireOnce())
             {
                 curAudioLogOut_nextPL();
             }
@@ -212,8 +212,8 @@ public class PlayListPlayer : MonoBehaviour
     {
         // The timer fires 0.5 s before the end, so a 180 s clip fires at 179.5 s. GetSong returns
         // null for an empty playlist, so a playlist must have clips.
-        TD.timeToEvent = Mathf.Max(0, nextAudioClip.length - 0.5f);
-        TD.Reset();
+        songEndTimer.timeToEvent = Mathf.Max(0, nextAudioClip.length - 0.5f);
+        songEndTimer.Reset();
         curAudio.clip = nextAudioClip;
     }
 

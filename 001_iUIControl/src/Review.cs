@@ -14,8 +14,8 @@ public class Review : MonoBehaviour
     public void Awake()
     {
         reviewBody.SetActive(false);
-        var eventTrigger = reviewBody.AddComponent<ClickAction>();
-        eventTrigger.OnLeftClickEvent = OnLeftClickEvent;
+        var clickAction = reviewBody.AddComponent<ClickAction>();
+        clickAction.OnLeftClickEvent = OnLeftClickEvent;
         StartCoroutine(ReviewUpdate_Coroutine());
     }
 

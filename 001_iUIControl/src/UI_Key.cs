@@ -84,12 +84,12 @@ public class UI_Key : MonoBehaviour
         // Activate before StartCoroutine, because Unity cannot start a coroutine on an inactive
         // object.
         gameObject.SetActive(true);
-        StartCoroutine(MoveCoin());
+        StartCoroutine(MoveKey());
     }
 
-    private IEnumerator MoveCoin()
+    private IEnumerator MoveKey()
     {
-        Vector3 v3OriginPosition = Vector3.zero;
+        Vector3 curPosition = Vector3.zero;
         float timer = 0;
         while (timer < CoinMovementTime)
         {
@@ -101,14 +101,14 @@ public class UI_Key : MonoBehaviour
             // Progress runs from 0 to 1 and is clamped. For example, timer 2 with CoinMovementTime
             // 4 gives 0.5. Each axis is eased by its own curve.
             float time = Mathf.InverseLerp(0, CoinMovementTime, timer);
-            v3OriginPosition.x = Mathf.Lerp(new_v3OriginPosition.x, new_v3TragetPosition.x, _acX.Evaluate(time));
-            v3OriginPosition.z = Mathf.Lerp(new_v3OriginPosition.z, new_v3TragetPosition.z, _acZ.Evaluate(time));
-            v3OriginPosition.y = Mathf.Lerp(new_v3OriginPosition.y, new_v3TragetPosition.y, _acY.Evaluate(time));
+            curPosition.x = Mathf.Lerp(new_v3OriginPosition.x, new_v3TragetPosition.x, _acX.Evaluate(time));
+            curPosition.z = Mathf.Lerp(new_v3OriginPosition.z, new_v3TragetPosition.z, _acZ.Evaluate(time));
+            curPosition.y = Mathf.Lerp(new_v3OriginPosition.y, new_v3TragetPosition.y, _acY.Evaluate(time));
             Vector2 BaseOffsetCalced = BaseOffsetVector * BaseOffsetVectorAnimation.Evaluate(time);
             // The offset acts only on x and y. It is scaled by its curve, so a curve at 0 leaves
             // the key exactly on the eased path.
-            v3OriginPosition += new Vector3(BaseOffsetCalced.x, BaseOffsetCalced.y, 0);
-            transform.position = v3OriginPosition;
+            curPosition += new Vector3(BaseOffsetCalced.x, BaseOffsetCalced.y, 0);
+            transform.position = curPosition;
 
             yield return null;
         }

@@ -19,9 +19,9 @@ namespace iUI_Control
         /// </summary>
         public void OnValueChanged()
         {
-            bool bewState = toggle.isOn;
+            bool newState = toggle.isOn;
 
-            if (bewState)
+            if (newState)
             {
                 text.color = normalTextColor;
                 inputField.interactable = true;

@@ -18,9 +18,9 @@ namespace iUI_Control
             tg.onValueChanged.AddListener(OnValueChanged);
         }
 
-        public void OnValueChanged(bool bewState)
+        public void OnValueChanged(bool newState)
         {
-            CursorLockingSystem.sSetCursorLockingState(bewState);
+            CursorLockingSystem.sSetCursorLockingState(newState);
         }
     }
 }

@@ -18,9 +18,9 @@ namespace iUI_Control
             tg.onValueChanged.AddListener(OnValueChanged);
         }
 
-        public void OnValueChanged(bool bewState)
+        public void OnValueChanged(bool newState)
         {
-            ScreenshakeManager.sSetNoShakeMode(bewState);
+            ScreenshakeManager.sSetNoShakeMode(newState);
         }
     }
 }
