@@ -14,18 +14,18 @@ public class BiomeTreeGenerationForBuilding : MonoBehaviour
         for (int i = 0; i < TreePositions.Length; i++)
         {
             // The tree is chosen by the building's height. A null result leaves that slot empty.
-            GameObject ab = Statistics.sRequestTreeForBuildingByHeight(transform.position.y);
-            if (ab != null)
+            GameObject tree = Statistics.sRequestTreeForBuildingByHeight(transform.position.y);
+            if (tree != null)
             {
-                ab.transform.parent = transform; // One level above in parenting structure to avoid general views such BuildingObject.cs, CoreHandler.cs
+                tree.transform.parent = transform; // One level above in parenting structure to avoid general views such BuildingObject.cs, CoreHandler.cs
                 // Offsets are rotated by the local rotation, not the world rotation, then placed
                 // at the building's world position.
-                ab.transform.position = transform.localRotation * TreePositions[i] + transform.position;
+                tree.transform.position = transform.localRotation * TreePositions[i] + transform.position;
 
                 // With the default value each tree ends at 77% of its own scale.
-                ab.transform.localScale = ab.transform.localScale * ScaleDecreasing;
+                tree.transform.localScale = tree.transform.localScale * ScaleDecreasing;
 
-                BuildingHandlerPoint handler = ab.GetComponent<BuildingHandlerPoint>();
+                BuildingHandlerPoint handler = tree.GetComponent<BuildingHandlerPoint>();
                 Destroy(handler);
             }
         }

@@ -92,8 +92,6 @@ public class BirdsSpawner : MonoBehaviour
 
     bool BEvaluateSpawnPos (Vector3 v3Pos, Quaternion startRotation)
     {
-        bool bResult = false;
-
         // The cast runs along the bird's future flight direction, not from the camera.
         Vector3 v3CastDir = startRotation * Vector3.forward;
         Ray resRay = new Ray (v3Pos, v3CastDir);
@@ -103,9 +101,7 @@ public class BirdsSpawner : MonoBehaviour
         };
 
         // Need to be visible avoiding other relevant objects
-        bResult = (!Physics.SphereCast(resRay, 10f, out outRayCast, 50f, GlobalConst.GetVirtualFloorObjectsLayer_MASK()));
-
-        return bResult;
+        return !Physics.SphereCast(resRay, 10f, out outRayCast, 50f, GlobalConst.GetVirtualFloorObjectsLayer_MASK());
     }
 
     /// <summary>
@@ -155,8 +151,8 @@ public class BirdsSpawner : MonoBehaviour
 
     Vector3 V3GetPositionInBounds ()
     {
-        Vector3 SideWallLeftBot = WorldBounds.min; // see?unity?3d?scripting?api?summary?=?"the?smallest?values?of?the?bounding?box?along?the?x,?y?and?z?axis."?/
-        Vector3 SideWallRightTop = WorldBounds.max; // see?unity?3d?scripting?api?summary?=?"the?largest?values?of?the?bounding?box?along?the?x,?y?and?z?axis."?/
+        Vector3 SideWallLeftBot = WorldBounds.min; // see the Unity scripting API: "the smallest values of the bounding box along the x, y and z axis."
+        Vector3 SideWallRightTop = WorldBounds.max; // see the Unity scripting API: "the largest values of the bounding box along the x, y and z axis."
         Vector3 min = Vector3.zero, max = Vector3.zero;
 
         // Picks one of the four side walls with equal odds. On that wall one horizontal axis is

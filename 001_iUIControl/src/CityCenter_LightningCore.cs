@@ -26,7 +26,7 @@ public class CityCenter_LightningCore : LightningCore_Base
     Vector3[] LRPositions;
     Vector3[] LRTargetPositions;
 
-    int _Color;
+    int _TintColor;
 
     Color baseColor;
 
@@ -47,8 +47,8 @@ public class CityCenter_LightningCore : LightningCore_Base
 
         // The shader must expose "_TintColor". Its alpha is overwritten each frame from the Alpha
         // curve.
-        _Color = Shader.PropertyToID("_TintColor");
-        baseColor = LRMaterial.GetColor(_Color);
+        _TintColor = Shader.PropertyToID("_TintColor");
+        baseColor = LRMaterial.GetColor(_TintColor);
 
         // VerticesCount is read only here, so later changes need a fresh Init.
         LRPositions = new Vector3[VerticesCount];
@@ -97,7 +97,7 @@ public class CityCenter_LightningCore : LightningCore_Base
         while (timer > 0)
         {
             currentColor.a = Alpha.Evaluate(1f - (timer / targetTime));
-            LRMaterial.SetColor(_Color, currentColor);
+            LRMaterial.SetColor(_TintColor, currentColor);
 
             // The texture scrolls TextureXSpeed units per second from a random start, so strikes
             // look different.

@@ -164,11 +164,11 @@ public class GroundColorizator : MonoBehaviour
     /// <summary>
     /// Appends to the caller's list without clearing it. This may add several colours or none.
     /// </summary>
-    public void GetBiomeColorsMatch (ref List<Color> colorData, BiomeDataItem.BiomeData BiomeStyle)
+    public void GetBiomeColorsMatch (ref List<Color> colorData, BiomeDataItem.BiomeData biome)
     {
         for (int i = 0; i < BiomeData.Count; i++)
         {
-            if (BiomeData[i].biomeData == BiomeStyle)
+            if (BiomeData[i].biomeData == biome)
                 colorData.Add (BiomeData[i].color);
         }
     }

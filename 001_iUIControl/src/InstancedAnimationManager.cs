@@ -32,21 +32,21 @@ public class InstancedAnimationManager : MonoBehaviour
     /// </summary>
     public static GameObject sCreateInstance(GameObject prefab, Transform parent = null)
     {
-        GameObject goComponent;
+        GameObject clone;
         if(parent == null)
         {
-            goComponent = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            clone = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
         }
         else
         {
-            goComponent = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity, parent);
+            clone = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity, parent);
         }
 
-        AnimationInstancing.AnimationInstancing ani = goComponent.GetComponent<AnimationInstancing.AnimationInstancing>();
+        AnimationInstancing.AnimationInstancing ani = clone.GetComponent<AnimationInstancing.AnimationInstancing>();
         AnimationInstancing.AnimationInstancing aniTemplate = prefab.GetComponent<AnimationInstancing.AnimationInstancing>();
         // The prototype is copied by hand from the prefab's component onto the clone.
         ani.prototype = aniTemplate.prototype;
 
-        return goComponent;
+        return clone;
     }
 }

@@ -145,9 +145,7 @@ public class TerrainRoads_Root : MonoBehaviour
     private LineRenderer GenerateRoadLine(ref List<Vector3> RoadFullData, bool repopulateBefore = true)
     {
         GameObject NewRoad = Instantiate(TerrainRoadPrefab, this.transform);
-        LineRenderer newLR = InsertDataInsideLineRenderer(NewRoad, ref RoadFullData, repopulateBefore);
-
-        return newLR;
+        return InsertDataInsideLineRenderer(NewRoad, ref RoadFullData, repopulateBefore);
     }
     private LineRenderer InsertDataInsideLineRenderer(GameObject GO, ref List<Vector3> RoadFullData, bool repopulateBefore = true)
     {

@@ -533,14 +533,14 @@ public class Terrain_Generator : MonoBehaviour
 
         RaycastHit hitPoint;
 
-        float hitPointRay = heightManager.Max - heightManager.Min;
+        float TraceRayDistance = heightManager.Max - heightManager.Min;
 
         int SoftLockController = 20;
         // Stops when the ray meets this plateau or nothing at all. After 20 pushes the plateau
         // stays where it is, even if it still overlaps.
         while (SoftLockController > 0)
         {
-            if (Physics.Raycast(TraceRay, out hitPoint, hitPointRay, GroundlayerMask))
+            if (Physics.Raycast(TraceRay, out hitPoint, TraceRayDistance, GroundlayerMask))
             {
                 if (hitPoint.transform.gameObject != GO)
                 {
@@ -798,9 +798,9 @@ public class Terrain_Generator : MonoBehaviour
 
                 if (GrassPlantersForBiome != null && GrassPlantersForBiome.Count > 0)
                 {
-                    int SeedTreeCount = 3 + (UnityEngine.Random.value < 0.5f ? 1 : 0) + (UnityEngine.Random.value < 0.4f ? 1 : 0);
+                    int SeedGrassCount = 3 + (UnityEngine.Random.value < 0.5f ? 1 : 0) + (UnityEngine.Random.value < 0.4f ? 1 : 0);
 
-                    for (int j = SeedTreeCount; j > 0; j--)
+                    for (int j = SeedGrassCount; j > 0; j--)
                     {
                         if (TryFindPlantingPositionInBiome(out Vector3 traceResultPoint, TraceRay, TraceRayDistanceMax, TraceRayOriginHeight, GroundlayerMask, terrainItems[i]))
                         {
@@ -1163,11 +1163,11 @@ public class Terrain_Generator : MonoBehaviour
 
         for (int i = 0; i < terrainItems.Count; i++)
         {
-            var Rfra = (terrainItems[i].gameObject.GetComponentsInChildren<Renderer>());
+            var renderers = terrainItems[i].gameObject.GetComponentsInChildren<Renderer>();
 
-            for (int j = 0; j < Rfra.Length; j++)
+            for (int j = 0; j < renderers.Length; j++)
             {
-                FullTerrainBounds.Encapsulate(Rfra[j].bounds);
+                FullTerrainBounds.Encapsulate(renderers[j].bounds);
             }
         }
         #endregion
